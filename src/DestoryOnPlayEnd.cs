@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class DestoryOnPlayEnd : MonoBehaviour {
+    Animator animator;
+    ParticleSystem[] allPart;
+    void Start() {
+        animator = GetComponent<Animator>();
+        allPart = GetComponentsInChildren<ParticleSystem>();
+        if (animator != null)
+            animator.enabled = true;
+    }
+
+    void Update() {
+        // Particles take precedence: the object is destroyed once all of them have stopped,
+        // otherwise once the current state on layer 0 completes a pass.
+        if (allPart.Length > 0) {
+            foreach (var v in allPart)
+                if (!v.isStopped)
+                    return;
+            Destroy(gameObject);
+        } else if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
+            Destroy(gameObject);
+        }
+    }
+}

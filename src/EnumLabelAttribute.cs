@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class EnumLabelAttribute : HeaderAttribute {
+
+	public EnumLabelAttribute(string header) : base(header){ }
+
+}

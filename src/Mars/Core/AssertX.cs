@@ -1,0 +1,12 @@
+namespace Mars.Core
+{
+	public class AssertX
+	{
+		public AssertX ()
+		{
+		}
+		
+		public static void CheckCondition(bool condition){}
+		public static void CheckCondition(bool condition, string msg){}
+	}
+}
