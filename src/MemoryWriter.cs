@@ -1,5 +1,4 @@
 using System;
-using Marsframework.core;
 
 /// <summary>
 /// Builds a message in memory. Every multi-byte value goes out most significant byte first
@@ -7,7 +6,7 @@ using Marsframework.core;
 /// </summary>
 public class MemoryWriter
 {
-	private System.IO.MemoryStream Stream;
+	protected System.IO.MemoryStream Stream;
 
 	public MemoryWriter()
 	{

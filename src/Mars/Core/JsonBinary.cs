@@ -32,6 +32,30 @@ namespace Mars.Core
         public const int TYPE_DECINAL = 20;
         public const int TYPE_ENCRYPT_INT = 21;
 
+        // JsonBinaryWriter 中使用的类型描述, 与 TYPE_* 一一对应
+        public const int TypeDesc_None = TYPE_NULL;
+        public const int TypeDesc_String = TYPE_STRING;
+        public const int TypeDesc_Bool = TYPE_BOOLEAN;
+        public const int TypeDesc_Char = TYPE_CHAR;
+        public const int TypeDesc_Int8 = TYPE_SBYTE;
+        public const int TypeDesc_UInt8 = TYPE_BYTE;
+        public const int TypeDesc_Int16 = TYPE_INT16;
+        public const int TypeDesc_UInt16 = TYPE_UINT16;
+        public const int TypeDesc_Int32 = TYPE_INT32;
+        public const int TypeDesc_UInt32 = TYPE_UINT32;
+        public const int TypeDesc_Int64 = TYPE_INT64;
+        public const int TypeDesc_UInt64 = TYPE_UINT64;
+        public const int TypeDesc_Float = TYPE_FLOAT;
+        public const int TypeDesc_Double = TYPE_DOUBLE;
+        public const int TypeDesc_Dbase = TYPE_DBASE;
+        public const int TypeDesc_NormalDbase = TYPE_DBASE1;
+        public const int TypeDesc_IntDictionary = TYPE_INT_DICT;
+        public const int TypeDesc_Array = TYPE_ARRAY;
+        public const int TypeDesc_Object = TYPE_COMMON;
+        public const int TypeDesc_FixedFloat = TYPE_FIXED_FLOAT;
+        public const int TypeDesc_Decimal = TYPE_DECINAL;
+        public const int TypeDesc_EncryptInt = TYPE_ENCRYPT_INT;
+
 
         public static int[] Code2Type;
         static JsonBinary()
