@@ -49,11 +49,12 @@ namespace Mars.Core
 		}
 
 		/// <summary>
-		/// 写入原始字节, 不带长度
+		/// 写入原始字节, 不带长度; bs 为 null 时(无消息体)不写
 		/// </summary>
 		public void WritePureBuffer(byte[] bs, int offset, int count)
 		{
-			Stream.Write(bs, offset, count);
+			if (bs != null)
+				Stream.Write(bs, offset, count);
 		}
 	}
 }

@@ -880,14 +880,7 @@ namespace Mars.Core
             Dbase args;
             if (argLen == 0)
             {
-                if (reader.ReadInt8() == 1)
-                {
-                    args = null;
-                }
-                else
-                {
-                    args = null;
-                }
+                args = null;
             }
             else
             {
