@@ -72,9 +72,12 @@ public abstract class UniqueIdStat
                 return ai.CompareTo(bi);
              } );
                 
+            List<string> lines = new List<string>();
             foreach (var t in list)
             {
                 Mars.Core.LogMgr.Instance.Info("{0} {1}",t,dic[t]);
+                lines.Add(string.Format("{0} {1}", t, dic[t]));
             }
+            System.IO.File.WriteAllLines(fileName, lines);
         }
     }
