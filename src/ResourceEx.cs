@@ -40,6 +40,14 @@ public class ResourceEx
         return asset;
     }
 
+    public static T LoadMainAsset<T>(string assetPath) where T : Object
+    {
+        ResourceReference res = ResourceReference.Create(assetPath);
+        T asset = res.LoadMainAsset<T>();
+        res.Dispose();
+        return asset;
+    }
+
     public static Object Load(string assetPath, string assetName)
     {
         ResourceReference res = ResourceReference.Create(assetPath);

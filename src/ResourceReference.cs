@@ -63,6 +63,11 @@ public partial class ResourceReference
             return asset;
         }
 
+        public T LoadMainAsset<T>() where T : Object
+        {
+            return LoadMainAsset() as T;
+        }
+
         public Object Load(string assetName)
         {
             if (assetBundle == null)

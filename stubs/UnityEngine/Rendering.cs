@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine's rendering types (Shader, Material, Font, Sprite, textures, Graphics, Camera, Canvas, renderers): plain holders, nothing is drawn.
+namespace UnityEngine
+{
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear,
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32,
+        Default,
+    }
+
+    public class Shader : Object
+    {
+        public bool isSupported = true;
+
+        // No shaders are built in: null.
+        public static Shader Find(string name) { return null; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+
+        public Material(Shader shader) { this.shader = shader; }
+
+        public void SetFloat(string name, float value) { }
+    }
+
+    public class Font : Object
+    {
+    }
+
+    public class Sprite : Object
+    {
+        public Rect rect;
+        public Rect textureRect;
+    }
+
+    public class Texture : Object
+    {
+        public int width;
+        public int height;
+        public FilterMode filterMode;
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
+    public class RenderTexture : Texture
+    {
+        public RenderTextureFormat format;
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
+        {
+            return new RenderTexture { width = width, height = height, format = format };
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp) { }
+    }
+
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+
+        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+    }
+
+    public class Camera : Behaviour
+    {
+        public float orthographicSize = 5;
+    }
+
+    public class Canvas : Behaviour
+    {
+        public bool overrideSorting;
+        public int sortingOrder;
+        public Camera worldCamera;
+    }
+
+    public class Renderer : Component
+    {
+        public int sortingOrder;
+    }
+
+    public class SpriteRenderer : Renderer
+    {
+        public Sprite sprite;
+    }
+}
