@@ -138,10 +138,10 @@ public class ProgressBar : MonoBehaviour
 		if (now >= StartTime) {
 			// This is the start of the current period. For example, StartTime 10000, Duration 3000
 			// and now 17500 give 16000. Division truncates toward zero, so before StartTime one
-			// extra Duration is subtracted: now 8500 gives 7000.
+			// extra Duration is subtracted: now 8500 gives 7000, and so does now 7000.
 			curStart = StartTime + ((now - StartTime) / Duration) * Duration;
 		} else {
-			curStart = StartTime + ((now - StartTime) / Duration) * Duration - Duration;
+			curStart = StartTime + ((now - StartTime + 1) / Duration) * Duration - Duration;
 		}
 
 		long passed = now - curStart;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Mars.Core;
-using Mars.Game;
 
 public class TimeButton : MonoBehaviour
 {

@@ -1,4 +1,4 @@
-// Stand-in only (no Unity counterpart): does the engine's part for the host (the Player, the tests): frames, pause and quit, clearing the scene, Application's values, assets handed to AssetBundle.
+// Stand-in only (no Unity counterpart): does the engine's part for the host (the Player, the tests): frames, pause and quit, clearing the scene, Application's values, assets handed to AssetBundle, the objects under the pointer.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -11,6 +11,7 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> objects = new List<GameObject>();
         internal static readonly Dictionary<string, Object[]> bundles = new Dictionary<string, Object[]>();
+        internal static readonly List<GameObject> raycastHits = new List<GameObject>();
         static readonly List<Object> doomed = new List<Object>();
         static readonly Dictionary<Tuple<Type, string, int>, MethodInfo> methods = new Dictionary<Tuple<Type, string, int>, MethodInfo>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
@@ -92,8 +93,9 @@ namespace UnityEngine
             SendAll("OnApplicationQuit");
         }
 
-        // A new scene: every object is gone (no messages), Time starts again at 0, the bundles the
-        // host handed over are dropped and Application's values are back to their defaults.
+        // A new scene: every object is gone (no messages), Time starts again at 0, the bundles and
+        // raycast hits the host handed over are dropped, Application's values are back to their
+        // defaults.
         public static void Clear()
         {
             foreach (GameObject go in objects)
@@ -104,11 +106,19 @@ namespace UnityEngine
             objects.Clear();
             doomed.Clear();
             bundles.Clear();
+            raycastHits.Clear();
             Time.frameCount = 0;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = Time.realtimeSinceStartup = 0;
             lastFrame = clock.Elapsed.TotalSeconds;
             HasQuit = false;
             Application.Reset();
+        }
+
+        // What lies under the pointer now, top first: EventSystem.RaycastAll reports these objects.
+        public static void SetRaycastHits(params GameObject[] hits)
+        {
+            raycastHits.Clear();
+            raycastHits.AddRange(hits);
         }
 
         // AssetBundle.LoadFromFile(path) then gives a bundle of these objects. GameObjects among
