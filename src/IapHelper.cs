@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Monetization;
 using UnityEngine.Purchasing;
+using Mars.Core;
 
 /// <summary>
 /// Routes Unity IAP store events to the public callbacks. Every callback is optional, and a null

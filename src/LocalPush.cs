@@ -34,7 +34,7 @@ public class LocalPush
             case _CalendarUnit.Week:
                 return 60 * 60 * 24 * 7;
             default:
-                throw new Exception("{0} 无法转换成周期性的固定时间，请上层自行拆解成多个周期性的时间解决");
+                throw new Exception(string.Format("{0} 无法转换成周期性的固定时间，请上层自行拆解成多个周期性的时间解决", interval));
         }
     }
 
