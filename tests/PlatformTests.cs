@@ -19,4 +19,15 @@ public class PlatformTests
         Assert.False(camera.IsSameOrSubclassOf<Renderer>());
         Assert.False(((Component)null).IsSameOrSubclassOf<Camera>());
     }
+
+    [Fact]
+    public void QuitAndRebootGoThroughTheEngine()
+    {
+        EngineHost.Clear();
+        // No Android activity on this machine: the reboot is refused.
+        Assert.False(Platform.RebootApplication());
+        Assert.False(EngineHost.HasQuit);
+        Platform.QuitApplication();
+        Assert.True(EngineHost.HasQuit);
+    }
 }
