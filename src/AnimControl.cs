@@ -153,14 +153,16 @@ public class AnimControl : MonoBehaviour {
             var time = Time.time - _startTime;
             var currFrame = (int)(time * _AnimClip.FramesPerSecond);
             if (_animWrapMode == AnimWrapMode.Normal && _times > 0) {
-                // For 3 frames and times 2, totalFrame is 6: the callback runs on frame 5, and
-                // frames from 6 on return null.
+                // For 3 frames and times 2, totalFrame is 6: the callback runs once, on the first
+                // Update at frame 5 or later, and frames from 6 on return null.
                 var totalFrame = _framesCount * _times;
+                if (currFrame >= totalFrame - 1 && _finishCallback != null) {
+                    var finishCallback = _finishCallback;
+                    _finishCallback = null;
+                    finishCallback();
+                }
                 if (currFrame >= totalFrame)
                     return null;
-                if (currFrame == totalFrame - 1 && _finishCallback != null) {
-                    _finishCallback();
-                }
 
             }
             var spriteIdx = currFrame % _framesCount;

@@ -58,10 +58,13 @@ namespace UnityEngine
         public float normalizedTime;
     }
 
-    // Plays nothing: the state on each layer stays at its start.
+    // Plays nothing: the state on each layer stays where the host (a test) puts it, at its start
+    // until then.
     public class Animator : Behaviour
     {
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+        internal AnimatorStateInfo currentState;
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return currentState; }
     }
 
     public class ParticleSystem : Component

@@ -1,5 +1,8 @@
-// Stand-in for UnityEngine.Video.VideoPlayer: its events can be attached and detached; no video plays, so they are never raised.
-#pragma warning disable CS0067 // never raised
+// Stand-in for UnityEngine.Video.VideoPlayer: its events can be attached and detached; no video plays, so only the host (a test) raises them.
+using System;
+using System.Linq;
+using System.Reflection;
+#pragma warning disable CS0067 // raised through reflection
 
 namespace UnityEngine.Video
 {
@@ -18,5 +21,12 @@ namespace UnityEngine.Video
         public event TimeEventHandler clockResyncOccurred;
         public event ErrorEventHandler errorReceived;
         public event FrameReadyEventHandler frameReady;
+
+        // Stand-in only: raises the event of that name with this player and args, as playback would.
+        internal void Raise(string eventName, params object[] args)
+        {
+            var handler = (Delegate)typeof(VideoPlayer).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this);
+            handler?.DynamicInvoke(args.Prepend(this).ToArray());
+        }
     }
 }
