@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -22,6 +23,31 @@ public class RoZipFS
     public bool ExistFile(string entry)
     {
         return zip.GetEntry(entry) != null;
+    }
+
+    /// <summary>
+    /// The full names of all entries; folders, where the archive holds them, end with '/'.
+    /// </summary>
+    public IEnumerable<string> GetEntries()
+    {
+        foreach (ZipArchiveEntry e in zip.Entries)
+        {
+            yield return e.FullName;
+        }
+    }
+
+    /// <summary>
+    /// -1 when the archive has no such entry.
+    /// </summary>
+    public int GetFileLength(string entry)
+    {
+        ZipArchiveEntry e = zip.GetEntry(entry);
+        return e == null ? -1 : (int)e.Length;
+    }
+
+    public void Dispose()
+    {
+        zip.Dispose();
     }
 
     /// <summary>
