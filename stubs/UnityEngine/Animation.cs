@@ -75,5 +75,6 @@ namespace UnityEngine
 
     public class AnimationClip : Motion
     {
+        public float length { get; internal set; }
     }
 }

@@ -66,6 +66,10 @@ namespace UnityEngine
 
     public struct Quaternion
     {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
     }
 
     public struct Matrix4x4

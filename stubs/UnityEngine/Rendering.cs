@@ -8,6 +8,10 @@ namespace UnityEngine
         Trilinear,
     }
 
+    public enum TextureFormat
+    {
+    }
+
     public enum RenderTextureFormat
     {
         ARGB32,
@@ -50,6 +54,12 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { this.width = width; this.height = height; }
+
+        // Nothing is drawn, so there are no pixels to read or upload.
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+
+        public void Apply() { }
     }
 
     public class RenderTexture : Texture
