@@ -46,7 +46,7 @@ namespace GooglePlayGames
         }
     }
 
-    public class PlayGamesLocalUser : ILocalUser
+    class PlayGamesLocalUser : ILocalUser
     {
         public bool authenticated { get; internal set; }
 
