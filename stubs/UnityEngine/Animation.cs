@@ -78,5 +78,6 @@ namespace UnityEngine
 
     public class AnimationClip : Motion
     {
+        public float length { get; internal set; }
     }
 }
