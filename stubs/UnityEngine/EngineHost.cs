@@ -214,9 +214,14 @@ namespace UnityEngine
             }
         }
 
-        // Awake the first time, then OnEnable when enabled.
+        // Awake the first time, then OnEnable when enabled; assets (objects out of the scene) get
+        // neither.
         internal static void Awaken(MonoBehaviour b)
         {
+            if (!objects.Contains(b.gameObject))
+            {
+                return;
+            }
             if (!b.awoken)
             {
                 b.awoken = true;
