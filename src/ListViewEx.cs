@@ -718,7 +718,7 @@ public class ListViewEx : MonoBehaviour
                 int indexY = i % PerRowCount;
 
                 float posX = indexX * ItemWidth + (indexX != 0 ? indexX * ItemSpaceX : 0);
-                float posY = indexY * ItemHeight - (indexY != 0 ? indexY * ItemSpaceY : 0) + itemStartYPos;
+                float posY = -(indexY * ItemHeight + (indexY != 0 ? indexY * ItemSpaceY : 0)) + itemStartYPos;
 
                 item.itemTrans.anchoredPosition3D = new Vector3(posX, posY, 0);
 
@@ -788,7 +788,7 @@ public class ListViewEx : MonoBehaviour
             if (frist.dataIndex % PerRowCount == 0)
             {
                 x = frist.itemTrans.anchoredPosition.x - (ItemSpaceX + ItemWidth);
-                y = (PerRowCount - 1) * (ItemHeight + ItemSpaceY) + GetHorizontalItemStartYPos();
+                y = -(PerRowCount - 1) * (ItemHeight + ItemSpaceY) + GetHorizontalItemStartYPos();
             }
             else
             {
@@ -837,7 +837,7 @@ public class ListViewEx : MonoBehaviour
             else
             {
                 x = last.itemTrans.anchoredPosition.x;
-                y = last.itemTrans.anchoredPosition.y + ItemSpaceY + ItemHeight;
+                y = last.itemTrans.anchoredPosition.y - (ItemSpaceY + ItemHeight);
             }
         }
 
@@ -917,7 +917,7 @@ public class ListViewEx : MonoBehaviour
             if (dataIndex < 0 || dataIndex >= parent.Data.Count)
                 return;
             object oldData = parent.Data[dataIndex];
-            if (oldData.Equals(data))
+            if (!oldData.Equals(data))
                 return;
             if (parent.onRefreshItem != null)
                 parent.onRefreshItem(itemTrans.gameObject, oldData);

@@ -99,6 +99,11 @@ public class TurntableDrawBehaviour : MonoBehaviour
 
 
 	bool IsBetween(float angle, float start, float end){
+		// A frame that turns across 0 ends past 360.
+		if (end < start) {
+			end += 360;
+			if (angle < start) angle += 360;
+		}
 		if (angle >= start && angle <= end) {
 			return true;
 		}

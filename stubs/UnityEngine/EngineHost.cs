@@ -34,8 +34,9 @@ namespace UnityEngine
 
         // One frame: Time advances by deltaTime (by the real time since the last frame when it is
         // negative); then Start for the behaviours not started yet, FixedUpdate, Update, the due
-        // Invoke/InvokeRepeating calls, a step of each coroutine, LateUpdate, and last the
-        // Destroy calls of the frame. Only enabled behaviours of active objects get the messages.
+        // Invoke/InvokeRepeating calls, a step of each coroutine, LateUpdate, the cameras' render
+        // (OnRenderImage), and last the Destroy calls of the frame. Only enabled behaviours of
+        // active objects get the messages.
         public static void RunFrame(float deltaTime = -1)
         {
             double now = clock.Elapsed.TotalSeconds;
@@ -82,6 +83,7 @@ namespace UnityEngine
                 }
             }
             SendAll("LateUpdate");
+            Camera.RenderAll();
             DestroyPending();
         }
 

@@ -74,6 +74,29 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 5;
+
+        // Each enabled camera of an active object renders a screen-sized image and hands it to
+        // OnRenderImage of the enabled behaviours on its object, the destination being the screen
+        // (null).
+        internal static void RenderAll()
+        {
+            foreach (GameObject go in EngineHost.objects.ToArray())
+            {
+                Camera camera = go.GetComponent<Camera>();
+                if (camera != null && camera.enabled && go.activeInHierarchy)
+                {
+                    var source = new RenderTexture { width = Screen.width, height = Screen.height };
+                    foreach (Component c in go.components.ToArray())
+                    {
+                        MonoBehaviour b = c as MonoBehaviour;
+                        if (b != null && b.enabled)
+                        {
+                            EngineHost.Send(b, "OnRenderImage", source, null);
+                        }
+                    }
+                }
+            }
+        }
     }
 
     public class Canvas : Behaviour
