@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class SceenMatchExtendModeTests
@@ -30,5 +31,38 @@ public class SceenMatchExtendModeTests
         ((RectTransform)panel.transform).sizeDelta = new Vector2(720, 1280);
         panel.AddComponent<CutoutMatching>();
         Assert.Equal(new Vector2(720, 1280), ((RectTransform)panel.transform).sizeDelta);
+    }
+
+    static Transform MatchedImage(float width, float height)
+    {
+        var go = new GameObject("image", typeof(RectTransform), typeof(Image));
+        go.GetComponent<Image>().sprite = new Sprite { textureRect = new Rect(Vector2.zero, new Vector2(width, height)) };
+        go.AddComponent<SceneMatchImage>();
+        return go.transform;
+    }
+
+    [Fact]
+    public void SceneMatchImageScalesASmallSpriteToCoverTheCanvas()
+    {
+        EngineHost.Clear();
+        GameRootBehaviour saved = GameRootBehaviour.I;
+        var root = new GameObject("root");
+        root.SetActive(false);
+        GameRootBehaviour.I = root.AddComponent<GameRootBehaviour>();
+        GameRootBehaviour.I.UICanvas = new GameObject("ui", typeof(RectTransform), typeof(Canvas)).GetComponent<Canvas>();
+        ((RectTransform)GameRootBehaviour.I.UICanvas.transform).sizeDelta = new Vector2(1080, 1920);
+        try
+        {
+            Transform tall = MatchedImage(540, 1200), wide = MatchedImage(1000, 1000), big = MatchedImage(1080, 1920);
+            EngineHost.RunFrame(0.02f);
+
+            Assert.Equal(new Vector3(2, 2, 0), tall.localScale);
+            Assert.Equal(1.92f, wide.localScale.x, 4);
+            Assert.Equal(Vector3.one, big.localScale);
+        }
+        finally
+        {
+            GameRootBehaviour.I = saved;
+        }
     }
 }
