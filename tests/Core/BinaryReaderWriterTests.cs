@@ -15,6 +15,18 @@ public class BinaryReaderWriterTests
         w.WriteVarLenString(null); w.WriteVarLenString("var");
     }
 
+    // MemoryReader and PacketReader have the same reading members but no common type.
+    static void ReadAll(dynamic r)
+    {
+        Assert.Equal(-128, (int)r.ReadInt8()); Assert.Equal(255u, (uint)r.ReadUint8()); Assert.Equal(-2, (int)r.ReadInt16()); Assert.Equal(65535u, (uint)r.ReadUint16());
+        Assert.Equal(int.MinValue, (int)r.ReadInt32()); Assert.Equal(uint.MaxValue, (uint)r.ReadUint32()); Assert.Equal(long.MinValue, (long)r.ReadInt64()); Assert.Equal(ulong.MaxValue, (ulong)r.ReadUint64());
+        Assert.True((bool)r.ReadBool()); Assert.Equal(1.25f, (float)r.ReadFloat()); Assert.Equal(-3.5, (double)r.ReadDouble()); Assert.Equal(7.75m, (decimal)r.ReadDecimal()); Assert.Equal(3f, ((Float)r.ReadFixedFloat()).flt_value);
+        Assert.Null((string)r.ReadString()); Assert.Equal("", (string)r.ReadString()); Assert.Equal("中文", (string)r.ReadString()); Assert.Equal("two", (string)r.ReadString2()); Assert.Equal("four", (string)r.ReadString4());
+        Assert.Equal(new byte[] { 1, 2 }, (byte[])r.ReadBuffer()); Assert.Null((byte[])r.ReadBuffer2()); Assert.Empty((byte[])r.ReadBuffer4());
+        Assert.Equal(-1, (int)r.ReadVarLenInt32()); Assert.Equal(300u, (uint)r.ReadVarLenUint32()); Assert.Equal(-2L, (long)r.ReadVarLenInt64()); Assert.Equal(1UL << 63, (ulong)r.ReadVarLenUint64());
+        Assert.Null((string)r.ReadVarLenString()); Assert.Equal("var", (string)r.ReadVarLenString());
+    }
+
     [Fact]
     public void MemoryReaderReadsEveryMemoryWriterType()
     {
@@ -24,13 +36,7 @@ public class BinaryReaderWriterTests
         byte[] bs = w.ToArray();
         var r = new MemoryReader(bs, 0, bs.Length);
 
-        Assert.Equal(-128, r.ReadInt8()); Assert.Equal(255u, r.ReadUint8()); Assert.Equal(-2, r.ReadInt16()); Assert.Equal(65535u, r.ReadUint16());
-        Assert.Equal(int.MinValue, r.ReadInt32()); Assert.Equal(uint.MaxValue, r.ReadUint32()); Assert.Equal(long.MinValue, r.ReadInt64()); Assert.Equal(ulong.MaxValue, r.ReadUint64());
-        Assert.True(r.ReadBool()); Assert.Equal(1.25f, r.ReadFloat()); Assert.Equal(-3.5, r.ReadDouble()); Assert.Equal(7.75m, r.ReadDecimal()); Assert.Equal(3f, r.ReadFixedFloat().flt_value);
-        Assert.Null(r.ReadString()); Assert.Equal("", r.ReadString()); Assert.Equal("中文", r.ReadString()); Assert.Equal("two", r.ReadString2()); Assert.Equal("four", r.ReadString4());
-        Assert.Equal(new byte[] { 1, 2 }, r.ReadBuffer()); Assert.Null(r.ReadBuffer2()); Assert.Empty(r.ReadBuffer4());
-        Assert.Equal(-1, r.ReadVarLenInt32()); Assert.Equal(300u, r.ReadVarLenUint32()); Assert.Equal(-2L, r.ReadVarLenInt64()); Assert.Equal(1UL << 63, r.ReadVarLenUint64());
-        Assert.Null(r.ReadVarLenString()); Assert.Equal("var", r.ReadVarLenString());
+        ReadAll(r);
         Assert.Equal(new byte[] { 9 }, r.ReadVarLenBuffer());
         Assert.Equal(bs.Length, r.Seek);
     }
@@ -44,13 +50,7 @@ public class BinaryReaderWriterTests
         byte[] bs = w.ToArray();
         var r = new PacketReader(bs);
 
-        Assert.Equal(-128, r.ReadInt8()); Assert.Equal(255u, r.ReadUint8()); Assert.Equal(-2, r.ReadInt16()); Assert.Equal(65535u, r.ReadUint16());
-        Assert.Equal(int.MinValue, r.ReadInt32()); Assert.Equal(uint.MaxValue, r.ReadUint32()); Assert.Equal(long.MinValue, r.ReadInt64()); Assert.Equal(ulong.MaxValue, r.ReadUint64());
-        Assert.True(r.ReadBool()); Assert.Equal(1.25f, r.ReadFloat()); Assert.Equal(-3.5, r.ReadDouble()); Assert.Equal(7.75m, r.ReadDecimal()); Assert.Equal(3f, r.ReadFixedFloat().flt_value);
-        Assert.Null(r.ReadString()); Assert.Equal("", r.ReadString()); Assert.Equal("中文", r.ReadString()); Assert.Equal("two", r.ReadString2()); Assert.Equal("four", r.ReadString4());
-        Assert.Equal(new byte[] { 1, 2 }, r.ReadBuffer()); Assert.Null(r.ReadBuffer2()); Assert.Empty(r.ReadBuffer4());
-        Assert.Equal(-1, r.ReadVarLenInt32()); Assert.Equal(300u, r.ReadVarLenUint32()); Assert.Equal(-2L, r.ReadVarLenInt64()); Assert.Equal(1UL << 63, r.ReadVarLenUint64());
-        Assert.Null(r.ReadVarLenString()); Assert.Equal("var", r.ReadVarLenString());
+        ReadAll(r);
         Assert.Equal(8, r.ReadInt8()); Assert.Equal(9, r.ReadInt8());
         Assert.Equal(bs.Length, r.Seek);
     }
