@@ -73,7 +73,6 @@ namespace JsonFx.Json
                     return ConvertArray(e, type);
                 case JsonValueKind.String:
                     if (type.IsEnum) return Enum.Parse(type, e.GetString());
-                    if (type == typeof(DateTime)) return e.GetDateTime();
                     return e.GetString();
                 case JsonValueKind.Number:
                     return ConvertNumber(e, Nullable.GetUnderlyingType(type) ?? type);
@@ -214,7 +213,6 @@ namespace JsonFx.Json
             if (value == null) { w.WriteNullValue(); return; }
             if (value is string || value is char || value is Enum) { w.WriteStringValue(value.ToString()); return; }
             if (value is bool) { w.WriteBooleanValue((bool)value); return; }
-            if (value is DateTime) { w.WriteStringValue((DateTime)value); return; }
             switch (Type.GetTypeCode(value.GetType()))
             {
                 case TypeCode.SByte:
