@@ -513,7 +513,7 @@ public class ListViewEx : MonoBehaviour
 
     public GameObject GetItemByIndex(int index)
     {
-        if (index < 0 || index >= itemList.Count)
+        if (index < 0 || index >= dataAmount)
             return null;
         LinkedListNode<ListViewItem> itemListNode = itemList.First;
         while (itemListNode != null)

@@ -50,7 +50,7 @@ public class ProgressBar : MonoBehaviour
 
 		// 转成微秒
 		StartTime = startTime * 1000;
-		Duration = duration * 1000;
+		Duration = duration * 1000L;
 		Repeated = repeated;
 		IsReverse = isReverse;
 	}

@@ -49,6 +49,7 @@ public class ListViewExTests
         Assert.Equal(400, list.ContentTrans.localPosition.y);
         Assert.Equal("7,8,9,10,11,12", Shown(created));
         Assert.Equal(new Vector2(0, -600), PosOf(created, "12"));
+        Assert.Same(created.Find(g => g.name == "10"), list.GetItemByIndex(10));
 
         scroll.verticalNormalizedPosition = 1;
         EngineHost.RunFrame(0.02f);

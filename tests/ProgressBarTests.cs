@@ -83,5 +83,13 @@ public class ProgressBarTests : IDisposable
         // Started after its end, it calls back at once.
         progress.StartWork(() => calls++);
         Assert.Equal(2, calls);
+
+        // Durations past 24 days keep their length.
+        progress.SetData(Start, 30 * 86400, false);
+        progress.StartWork(() => calls++);
+        At((Start + 86400) * 1000 + 500);
+        Assert.Equal(29f / 30, bar.fillAmount, 5);
+        Assert.Equal("696:00:00", text.text);
+        Assert.Equal(2, calls);
     }
 }

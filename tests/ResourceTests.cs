@@ -56,8 +56,14 @@ public class ResourceTests
             Assert.Throws<Exception>(() => Resource.MountLocal(Resource.MountPoint.TWO, dir));
             Assert.Throws<Exception>(() => Resource.MountZip(Resource.MountPoint.THREE, dir + "/none.zip"));
 
+            // The embedded package serves what a registered assembly holds, and lets the rest fall through.
             Resource.Unmount(Resource.MountPoint.ONE);
+            EmbededPackage.Instance.RegisterAssembly("X.", typeof(ResourceTests).Assembly);
             Resource.MountEmbed(Resource.MountPoint.ONE);
+            Assert.Equal("embedded", Resource.ReadText("cfg/embedded.txt"));
+            Assert.True(Resource.ExistFile("/cfg/embedded.txt"));
+            Assert.Equal(8, ((IPackage)EmbededPackage.Instance).GetFileLength("cfg/embedded.txt"));
+            Assert.False(((IPackage)EmbededPackage.Instance).ExistFile("a.txt"));
             Assert.Equal("zip a", Resource.ReadText("a.txt"));
             Assert.Equal(new List<string> { "cfg/b.txt", "cfg/y.txt", "cfg/zsub/w.txt" }, Resource.GetFiles("cfg", SearchOption.AllDirectories));
         }

@@ -96,7 +96,10 @@ namespace JsonFx.Json
                 return e.GetDouble();
             }
             if (type.IsEnum) return Enum.ToObject(type, e.GetInt64());
-            if (type == typeof(decimal)) return e.GetDecimal();
+            if (type == typeof(double)) return e.GetDouble();
+            if (type == typeof(float)) return e.GetSingle();
+            decimal d;
+            if (e.TryGetDecimal(out d)) return System.Convert.ChangeType(d, type, CultureInfo.InvariantCulture);
             return System.Convert.ChangeType(e.GetDouble(), type, CultureInfo.InvariantCulture);
         }
 
@@ -194,9 +197,8 @@ namespace JsonFx.Json
             if (settings.PrettyPrint)
             {
                 options.Indented = true;
-                options.IndentCharacter = settings.Tab.Length > 0 ? settings.Tab[0] : ' ';
-                options.IndentSize = settings.Tab.Length;
-                options.NewLine = settings.NewLine;
+                options.IndentSize = 1;
+                options.NewLine = "\n";
             }
             using (MemoryStream ms = new MemoryStream())
             {
@@ -204,7 +206,19 @@ namespace JsonFx.Json
                 {
                     WriteValue(w, value);
                 }
-                output.Append(Encoding.UTF8.GetString(ms.ToArray()));
+                string text = Encoding.UTF8.GetString(ms.ToArray());
+                if (settings.PrettyPrint)
+                {
+                    // One space a level, no newline inside a value: each line's leading spaces are its depth.
+                    string[] lines = text.Split('\n');
+                    for (int i = 0; i < lines.Length; i++)
+                    {
+                        string line = lines[i].TrimStart(' ');
+                        lines[i] = new StringBuilder().Insert(0, settings.Tab, lines[i].Length - line.Length).Append(line).ToString();
+                    }
+                    text = string.Join(settings.NewLine, lines);
+                }
+                output.Append(text);
             }
         }
 

@@ -58,11 +58,11 @@ namespace UnityEngine
         public float normalizedTime;
     }
 
-    // Plays nothing: the state on each layer stays where the host (a test) puts it, at its start
-    // until then.
+    // Plays nothing: the state on each layer stays where the host puts it (currentState, stand-in
+    // only), at its start until then.
     public class Animator : Behaviour
     {
-        internal AnimatorStateInfo currentState;
+        public AnimatorStateInfo currentState;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return currentState; }
     }

@@ -1,4 +1,4 @@
-// Stand-in only (no Unity counterpart): does the engine's part for the host (the Player, the tests): frames, pause and quit, clearing the scene, Application's values, assets handed to AssetBundle, the objects under the pointer.
+// Stand-in only (no Unity counterpart): does the engine's part for the host (the Player, the tests): frames, pause and quit, messages by name, the labels OnGUI drew, clearing the scene, Application's values, assets handed to AssetBundle, the objects under the pointer.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -29,13 +29,16 @@ namespace UnityEngine
 
         public static SystemLanguage SystemLanguage { get { return Application.systemLanguage; } set { Application.systemLanguage = value; } }
 
+        // The text of each GUI.Label drawn by the last frame's OnGUI.
+        public static IList<string> Labels { get { return GUI.labels.AsReadOnly(); } }
+
         // Set by Quit (and so by Application.Quit): the host should stop running frames.
         public static bool HasQuit { get; private set; }
 
         // One frame: Time advances by deltaTime (by the real time since the last frame when it is
         // negative); then Start for the behaviours not started yet, FixedUpdate, Update, the due
         // Invoke/InvokeRepeating calls, a step of each coroutine, LateUpdate, the cameras' render
-        // (OnRenderImage), and last the Destroy calls of the frame. Only enabled behaviours of
+        // (OnRenderImage), OnGUI, and last the Destroy calls of the frame. Only enabled behaviours of
         // active objects get the messages.
         public static void RunFrame(float deltaTime = -1)
         {
@@ -84,6 +87,8 @@ namespace UnityEngine
             }
             SendAll("LateUpdate");
             Camera.RenderAll();
+            GUI.labels.Clear();
+            SendAll("OnGUI");
             DestroyPending();
         }
 
@@ -109,6 +114,7 @@ namespace UnityEngine
             doomed.Clear();
             bundles.Clear();
             raycastHits.Clear();
+            GUI.labels.Clear();
             Time.frameCount = 0;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = Time.realtimeSinceStartup = 0;
             lastFrame = clock.Elapsed.TotalSeconds;
@@ -171,8 +177,9 @@ namespace UnityEngine
         }
 
         // Calls the method of that name and parameter count, found from the most derived class
-        // down, private ones included. An exception is logged, as the engine does.
-        internal static void Send(MonoBehaviour b, string message, params object[] args)
+        // down, private ones included. An exception is logged, as the engine does. The host sends
+        // native answers (a pay SDK's) this way, as the engine's native bridge does.
+        public static void Send(MonoBehaviour b, string message, params object[] args)
         {
             var key = Tuple.Create(b.GetType(), message, args.Length);
             MethodInfo method;

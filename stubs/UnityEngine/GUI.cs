@@ -1,8 +1,12 @@
-// Stand-in for UnityEngine.GUI, the immediate-mode GUI: no screen here, so nothing is drawn.
+// Stand-in for UnityEngine.GUI, the immediate-mode GUI: no screen here, so a label's text is only kept for the host (EngineHost.Labels) until the next frame's OnGUI.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     public static class GUI
     {
-        public static void Label(Rect position, string text) { }
+        internal static readonly List<string> labels = new List<string>();
+
+        public static void Label(Rect position, string text) { labels.Add(text); }
     }
 }

@@ -23,7 +23,7 @@ namespace UnityEngine.Video
         public event FrameReadyEventHandler frameReady;
 
         // Stand-in only: raises the event of that name with this player and args, as playback would.
-        internal void Raise(string eventName, params object[] args)
+        public void Raise(string eventName, params object[] args)
         {
             var handler = (Delegate)typeof(VideoPlayer).GetField(eventName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(this);
             handler?.DynamicInvoke(args.Prepend(this).ToArray());

@@ -18,9 +18,24 @@ public class SerializeUtilTests
         Assert.Equal("{\"a\":1,\"list\":[\"x\",2.5],\"child\":{\"b\":true}}", plain);
         Assert.Contains("\n  \"a\": 1,", pretty);
         Assert.Contains("\n    \"b\": true", pretty);
+        Assert.Contains("\n\t \t \"b\": true", SerializeUtil.Serialize(db, "\t "));
         Assert.Equal(plain, SerializeUtil.Serialize(SerializeUtil.Deserialize<Dbase>(pretty)));
         Assert.Null(SerializeUtil.Deserialize(""));
         Assert.Null(SerializeUtil.Deserialize<Dbase>(null));
+    }
+
+    class Ids
+    {
+        public long id;
+        public ulong max;
+    }
+
+    [Fact]
+    public void TypedNumbersKeepTheirDigits()
+    {
+        Ids ids = SerializeUtil.Deserialize<Ids>("{\"id\":9007199254740993,\"max\":18446744073709551615}");
+        Assert.Equal(9007199254740993, ids.id);
+        Assert.Equal(ulong.MaxValue, ids.max);
     }
 
     [Fact]

@@ -53,12 +53,29 @@ namespace Mars.Core
         /// </summary>
         public static EmbededPackage Instance = new EmbededPackage();
 
+        List<Info> infos = new List<Info>();
+
         public EmbededPackage()
         {
         }
 
         public void RegisterAssembly(string rootPath, Assembly dll)
         {
+            infos.Add(new Info(rootPath, dll));
+        }
+
+        /// <summary>
+        /// The resource in the first registered assembly that holds it, or null.
+        /// </summary>
+        Stream Open(string path)
+        {
+            foreach (Info info in infos) {
+                Stream stream = info.DLL.GetManifestResourceStream(info.GetResFullName(path));
+                if (stream != null) {
+                    return stream;
+                }
+            }
+            return null;
         }
 
         void IPackage.Dispose()
@@ -72,7 +89,9 @@ namespace Mars.Core
 
         bool IPackage.ExistFile(string path)
         {
-            return false;
+            using (Stream stream = Open(path)) {
+                return stream != null;
+            }
         }
 
         /// <summary>
@@ -80,7 +99,9 @@ namespace Mars.Core
         /// </summary>
         int IPackage.GetFileLength(string path)
         {
-            return -1;
+            using (Stream stream = Open(path)) {
+                return stream == null ? -1 : (int)stream.Length;
+            }
         }
 
         bool IPackage.ExistDir(string path)
@@ -109,12 +130,19 @@ namespace Mars.Core
         }
 
         /// <summary>
-        /// Every member reports absence, so a mount of this package always falls through to the
-        /// next mount point.
+        /// Null for a file no registered assembly holds, so the next mount point is tried. The
+        /// members that list folders report absence: manifest resource names can't answer them.
         /// </summary>
         byte[] IPackage.ReadFile(string path)
         {
-            return null;
+            using (Stream stream = Open(path)) {
+                if (stream == null) {
+                    return null;
+                }
+                MemoryStream data = new MemoryStream();
+                stream.CopyTo(data);
+                return data.ToArray();
+            }
         }
     }
 }
