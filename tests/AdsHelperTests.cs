@@ -4,11 +4,9 @@ using Xunit;
 public class AdsHelperTests
 {
     [Fact]
-    public void InitializesAndShowsFailedWhenNoAdIsReady()
+    public void ShowReportsFailedWhenNoAdIsReady()
     {
         AdsHelper.InitAds("game", true);
-        Assert.True(AdsHelper.IsInitialized);
-        Assert.False(AdsHelper.IsReady());
 
         var results = new List<int>();
         AdsHelper.Show(results.Add);

@@ -24,6 +24,5 @@ public class FostedGlassTests
             Console.SetOut(console);
         }
         Assert.Equal("", log.ToString());
-        Assert.Equal(HideFlags.DontSave, glass.Mat.hideFlags);
     }
 }

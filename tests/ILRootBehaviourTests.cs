@@ -44,10 +44,21 @@ public unsafe class ILRootBehaviourTests
     static Vector2 V2(Vector2 v) { return default(Vector2); }
     static Quaternion Q(Quaternion q) { return default(Quaternion); }
 
-    // Reads the argument back from the stack and returns it.
-    static StackObject* Echo(ILIntepreter intp, StackObject* esp, IList<object> mStack, CLRMethod method, bool isNewObj)
+    static readonly List<float> slots = new List<float>();
+
+    // As a redirection does: reads the argument's fields from their stack slots, puts 10, 20, ...
+    // in their place and returns the argument as its binder reads it back.
+    static StackObject* Slots(ILIntepreter intp, StackObject* esp, IList<object> mStack, CLRMethod method, bool isNewObj)
     {
         StackObject* ret = ILIntepreter.Minus(esp, 1);
+        StackObject* fields = (StackObject*)*(long*)&ret->Value;
+        slots.Clear();
+        for (int i = 1; i <= fields->ValueLow; i++)
+        {
+            StackObject* field = ILIntepreter.Minus(fields, i);
+            slots.Add(*(float*)&field->Value);
+            *(float*)&field->Value = i * 10;
+        }
         return ILIntepreter.PushObject(ret, mStack, StackObject.ToObject(ret, intp.AppDomain, mStack));
     }
 
@@ -55,7 +66,7 @@ public unsafe class ILRootBehaviourTests
     {
         Assert.True(app.ValueTypeBinders.ContainsKey(value.GetType()));
         var m = (CLRMethod)app.GetType(typeof(ILRootBehaviourTests)).GetMethod(name, 1);
-        app.RegisterCLRMethodRedirection(m.Method, Echo);
+        app.RegisterCLRMethodRedirection(m.Method, Slots);
         return app.Invoke(m, null, value);
     }
 
@@ -64,10 +75,12 @@ public unsafe class ILRootBehaviourTests
     {
         EngineHost.Clear();
         var app = TestRoot.Domain();
-        Assert.Equal(new Vector3(1, 2, 3), RoundTrip(app, "V3", new Vector3(1, 2, 3)));
-        Assert.Equal(new Vector2(4, 5), RoundTrip(app, "V2", new Vector2(4, 5)));
-        var q = new Quaternion { x = 6, y = 7, z = 8, w = 9 };
-        Assert.Equal(q, RoundTrip(app, "Q", q));
+        Assert.Equal(new Vector3(10, 20, 30), RoundTrip(app, "V3", new Vector3(1, 2, 3)));
+        Assert.Equal(new float[] { 1, 2, 3 }, slots);
+        Assert.Equal(new Vector2(10, 20), RoundTrip(app, "V2", new Vector2(4, 5)));
+        Assert.Equal(new float[] { 4, 5 }, slots);
+        Assert.Equal(new Quaternion { x = 10, y = 20, z = 30, w = 40 }, RoundTrip(app, "Q", new Quaternion { x = 6, y = 7, z = 8, w = 9 }));
+        Assert.Equal(new float[] { 6, 7, 8, 9 }, slots);
     }
 
     [Fact]

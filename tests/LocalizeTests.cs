@@ -6,21 +6,28 @@ using Xunit;
 
 public class LocalizeTests
 {
-    [Fact]
-    public void ChoosesLanguageTranslatesAndPicksFonts()
+    // The editor's config files, in a new folder, for Localize to load on its next lookup.
+    internal static string UseConfigs(string localize, string fontSelections)
     {
-        EngineHost.Clear();
-        JsonFx.Json.JsonReader.RegisterDefaultObjectType<Dbase>();
         string dir = Directory.CreateTempSubdirectory().FullName;
         EngineHost.PersistentDataPath = dir;
         EngineHost.IsEditor = true;
         GConfig.CfgsOfBinaryPath = dir + "/Cfgs/";
         Directory.CreateDirectory(dir + "/Cfgs/localize");
         Directory.CreateDirectory(dir + "/Cfgs/fontselections");
-        File.WriteAllText(dir + "/Cfgs/localize/localize.json.bytes",
-            "{\"hi\":{\"cn\":\"你好\",\"en\":\"hello\"},\"bye\":{\"cn\":\"再见\"},\"only\":{\"fr\":\"seul\"}}");
-        File.WriteAllText(dir + "/Cfgs/fontselections/fontselections.json.bytes", "{\"cn\":\"cn\",\"fr\":\"fr\"}");
+        File.WriteAllText(dir + "/Cfgs/localize/localize.json.bytes", localize);
+        File.WriteAllText(dir + "/Cfgs/fontselections/fontselections.json.bytes", fontSelections);
         Localize.IsLoadResource = false;
+        return dir;
+    }
+
+    [Fact]
+    public void ChoosesLanguageTranslatesAndPicksFonts()
+    {
+        EngineHost.Clear();
+        JsonFx.Json.JsonReader.RegisterDefaultObjectType<Dbase>();
+        string dir = UseConfigs("{\"hi\":{\"cn\":\"你好\",\"en\":\"hello\"},\"bye\":{\"cn\":\"再见\"},\"only\":{\"fr\":\"seul\"}}",
+            "{\"cn\":\"cn\",\"fr\":\"fr\"}");
 
         Localize.Language = null;
         EngineHost.SystemLanguage = SystemLanguage.ChineseTraditional;

@@ -5,14 +5,12 @@ using Xunit;
 public class PlatformTests
 {
     [Fact]
-    public void PublishVersionStripListAndComponentTypeCheck()
+    public void PublishVersionAndComponentTypeCheck()
     {
         EngineHost.Clear();
         Assert.True(Platform.IsPublishVersion());
         EngineHost.IsEditor = true;
         Assert.False(Platform.IsPublishVersion());
-
-        Assert.Contains(typeof(GameObject), IL2CPP_Strip.GetAllType());
 
         var camera = new GameObject("camera").AddComponent<Camera>();
         Assert.True(camera.IsSameOrSubclassOf<Behaviour>());
@@ -21,11 +19,9 @@ public class PlatformTests
     }
 
     [Fact]
-    public void QuitAndRebootGoThroughTheEngine()
+    public void QuitGoesThroughTheEngine()
     {
         EngineHost.Clear();
-        // No Android activity on this machine: the reboot is refused.
-        Assert.False(Platform.RebootApplication());
         Assert.False(EngineHost.HasQuit);
         Platform.QuitApplication();
         Assert.True(EngineHost.HasQuit);

@@ -15,7 +15,10 @@ public class RandomExTests
         var sa = Enumerable.Range(0, 20).Select(i => a.Next(1000)).ToArray();
         Assert.Equal(sa, Enumerable.Range(0, 20).Select(i => b.Next(1000)).ToArray());
         Assert.NotEqual(sa, Enumerable.Range(0, 20).Select(i => c.Next(1000)).ToArray());
-        Assert.NotNull(RandomEx.Instance);
+
+        // A 48-bit linear congruential generator, as java.util.Random: Random(42).nextInt() is
+        // -1170105035, and Next() gives its absolute value.
+        Assert.Equal(1170105035, new RandomEx(42L).Next());
     }
 
     [Fact]

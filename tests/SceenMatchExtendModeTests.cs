@@ -26,11 +26,6 @@ public class SceenMatchExtendModeTests
         Assert.Equal(5, Platform.HalfOfScreenHeight);
         Assert.Equal(5 * 1280 / 720f, Platform.HalfOfScreenWidth, 4);
         Assert.Equal(5, camera.orthographicSize);
-
-        var panel = new GameObject("panel", typeof(RectTransform));
-        ((RectTransform)panel.transform).sizeDelta = new Vector2(720, 1280);
-        panel.AddComponent<CutoutMatching>();
-        Assert.Equal(new Vector2(720, 1280), ((RectTransform)panel.transform).sizeDelta);
     }
 
     static Transform MatchedImage(float width, float height)

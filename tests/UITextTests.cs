@@ -9,6 +9,10 @@ public class UITextTests
     {
         EngineHost.Clear();
         Localize.Language = "cn";
+        LocalizeTests.UseConfigs("{}", "{\"cn\":\"ui\"}");
+        Localize.LoadLocalizeCfgs();
+        var uiFont = new Font { name = "MY_ui" };
+        Localize.LoadAllFont(new Object[] { uiFont });
         try
         {
             var root = new GameObject("root");
@@ -24,8 +28,7 @@ public class UITextTests
             ui.toggleColor = TextColor.TOGGLEON;
 
             root.SetActive(true);
-            Assert.NotSame(myFont, text.font);
-            Assert.Same(Localize.GetLanguageFont(), text.font);
+            Assert.Same(uiFont, text.font);
             Assert.Equal(30, text.fontSize);
             Assert.Equal("hello", text.text);
             Assert.Equal(UIText.Green, text.color);

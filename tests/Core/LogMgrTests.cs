@@ -6,7 +6,7 @@ using Xunit;
 
 public class LogMgrTests
 {
-    class ListDevice : ILogDevice
+    internal class ListDevice : ILogDevice
     {
         public List<string> Lines = new List<string>();
         public ListDevice() : base(true) { }

@@ -1,5 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
 using Mars.Core;
 using Xunit;
 
@@ -34,31 +37,53 @@ public class ProfilingTests
     }
 
     [Fact]
-    public void TimeDebuggerSumsCallsPerMethodAndMerges()
+    public void TimeDebuggerSumsCallsPerMethodWarnsPastItsThresholdAndMerges()
     {
-        var a = new TimeDebugger("a", 1000000, true) { isDetailEnable = true };
-        var method = typeof(ProfilingTests).GetMethod(nameof(TimeDebuggerSumsCallsPerMethodAndMerges));
-        for (int i = 0; i < 3; i++)
+        var warnings = new LogMgrTests.ListDevice();
+        LogMgr.Instance.GSetting.BindDevice(1, warnings);
+        var a = new TimeDebugger("a", 0, true) { isDetailEnable = true };
+        var quiet = new TimeDebugger("quiet", long.MaxValue, true);
+        var method = typeof(ProfilingTests).GetMethod(nameof(TimeDebuggerSumsCallsPerMethodWarnsPastItsThresholdAndMerges));
+        try
         {
-            a.Begin();
+            for (int i = 0; i < 3; i++)
+            {
+                a.Begin();
+                a.End(method);
+            }
             a.End(method);
+            quiet.Begin();
+            quiet.End(method);
         }
-        a.End(method);
+        finally
+        {
+            LogMgr.Instance.GSetting.UnbindDevice(1);
+        }
         var off = new TimeDebugger("off", 0, false);
         off.Begin();
         off.End(method);
 
+        Assert.Equal(3, warnings.Lines.Count);
+        Assert.StartsWith("WARNING:[TimeDebugger:a]", warnings.Lines[0]);
+        Assert.Contains("ProfilingTests." + method.Name, warnings.Lines[0]);
         Assert.Equal(3, a.statInfo.times);
-        Assert.Contains("ProfilingTests." + nameof(TimeDebuggerSumsCallsPerMethodAndMerges), a.GetDetailDescByTimes());
+        Assert.Contains("ProfilingTests." + method.Name, a.GetDetailDescByTimes());
         Assert.StartsWith("max", a.GetSimpleDesc());
         Assert.Equal(0, off.statInfo.times);
-        Assert.Equal(3, TimeDebugger.Merge(new[] { a, off }).statInfo.times);
+        Assert.Equal(4, TimeDebugger.Merge(new[] { a, off, quiet }).statInfo.times);
+    }
 
+    [Fact]
+    public void QueryPerformanceMeasuresMillisecondsUntilStopped()
+    {
+        var outer = Stopwatch.StartNew();
         var timer = new QueryPerformance();
         timer.Start();
-        double first = timer.TasteTime;
-        Assert.True(timer.TasteTime >= first && first >= 0);
+        Thread.Sleep(20);
         timer.Stop();
+        double elapsed = outer.Elapsed.TotalMilliseconds;
+
+        Assert.InRange(timer.TasteTime, 20, elapsed);
         Assert.Equal(timer.TasteTime, timer.TasteTime);
     }
 }
@@ -66,6 +91,9 @@ public class ProfilingTests
 public class UniqueIdStatTests
 {
     class Counted : UniqueIdStat { }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    static void Drop() { new Counted(); }
 
     [Fact]
     public void CountsLiveObjectsByTypeAndWritesTheList()
@@ -76,10 +104,13 @@ public class UniqueIdStatTests
         {
             var a = new Counted();
             var b = new Counted();
+            Drop();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
             UniqueIdStatUtil.Output(file);
 
             Assert.Equal(a.UniqueID + 1, b.UniqueID);
-            Assert.Contains(typeof(Counted) + " 2", File.ReadAllText(file));
+            Assert.Equal(new[] { typeof(Counted) + " 2" }, File.ReadAllLines(file));
             GC.KeepAlive(a);
             GC.KeepAlive(b);
         }

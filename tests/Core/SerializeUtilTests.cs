@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
+using System.Text.RegularExpressions;
 using Mars;
 using Mars.Core;
 using Xunit;
@@ -65,25 +67,33 @@ public class TestSimpleJsonTests
     [Fact]
     public void ComparesTheCodecsAndPrintsTheFigures()
     {
+        var db = new Dbase("name", "hero", "level", 3, "items", new object[] { 1, 2 }, "tags", new object[] { "hero", "hero" });
         var output = new StringWriter();
         TextWriter old = Console.Out;
         Console.SetOut(output);
         try
         {
-            TestSimpleJson.Test(new Dbase("name", "hero", "level", 3, "items", new object[] { 1, 2 }), 2);
+            TestSimpleJson.Test(db, 2);
         }
         finally
         {
             Console.SetOut(old);
+            // TestSimpleJson leaves Dictionary as JsonFx's object type; DbaseTests need Dbase back.
             JsonFx.Json.JsonReader.RegisterDefaultObjectType<Dbase>();
         }
 
-        string text = output.ToString();
-        foreach (string label in new[] { "ser.dbase.binary:", "ser.dbase.binary.sharestring:", "ser.dbase.json:", "ser.dbase.fastjson:",
-            "deser.dbase.binary:", "deser.dbase.binary.sharestring:", "deser.dbase.json:", "deser.dbase.fastjson:" })
+        var figures = new Dictionary<string, int>();
+        foreach (string line in output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries))
         {
-            Assert.Contains(label, text);
+            Match m = Regex.Match(line, @"^(\S+):\s+[0-9.E+-]+us\s*(\d*)");
+            Assert.True(m.Success, line);
+            figures[m.Groups[1].Value] = m.Groups[2].Length == 0 ? -1 : int.Parse(m.Groups[2].Value);
         }
-        Assert.Contains("us", text);
+        Assert.Equal(8, figures.Count);
+        Assert.Equal(JsonBinary.Serialize(db, false).Length, figures["ser.dbase.binary"]);
+        Assert.Equal(JsonBinary.Serialize(db, true).Length, figures["ser.dbase.binary.sharestring"]);
+        Assert.Equal(Encoding.UTF8.GetByteCount(SerializeUtil.Serialize(db)), figures["ser.dbase.json"]);
+        Assert.Equal(Encoding.UTF8.GetByteCount(new JsonTextWriter().Encode(db)), figures["ser.dbase.fastjson"]);
+        Assert.Equal(-1, figures["deser.dbase.json"]);
     }
 }
