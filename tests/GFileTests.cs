@@ -8,8 +8,8 @@ using Xunit;
 
 public class GFileTests
 {
-    [Fact]
-    public void ReadsLocalPatchBeforePackage()
+    // A new scene and a new folder holding the local patch folder and the streaming assets GFile reads.
+    internal static string UsePatchAndStreamingAssets()
     {
         EngineHost.Clear();
         string dir = Directory.CreateTempSubdirectory().FullName;
@@ -17,6 +17,13 @@ public class GFileTests
         EngineHost.StreamingAssetsPath = dir + "/sa";
         Directory.CreateDirectory(dir + "/LocalPatch");
         Directory.CreateDirectory(dir + "/sa");
+        return dir;
+    }
+
+    [Fact]
+    public void ReadsLocalPatchBeforePackage()
+    {
+        string dir = UsePatchAndStreamingAssets();
         File.WriteAllText(dir + "/LocalPatch/a.txt", "patch");
         File.WriteAllText(dir + "/sa/a.txt", "streaming a");
         File.WriteAllText(dir + "/sa/b.txt", "streaming b");

@@ -7,12 +7,7 @@ public class GlobalDataTests
     [Fact]
     public void RestoresPropertiesWithLocalPatchAndAndroidKeys()
     {
-        EngineHost.Clear();
-        string dir = Directory.CreateTempSubdirectory().FullName;
-        EngineHost.StreamingAssetsPath = dir + "/sa";
-        GFile.LocalPatchPath = dir + "/LocalPatch";
-        Directory.CreateDirectory(dir + "/sa");
-        Directory.CreateDirectory(dir + "/LocalPatch");
+        string dir = GFileTests.UsePatchAndStreamingAssets();
         File.WriteAllText(dir + "/sa/properties.json", "{\"gd_url\":\"sa\",\"gd_url_android\":\"android\",\"gd_n\":7}");
         File.WriteAllText(dir + "/LocalPatch/properties_local.json.so", "{\"gd_local\":\"patch\"}");
 
