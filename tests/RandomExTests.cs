@@ -26,6 +26,7 @@ public class RandomExTests
     {
         var r = new RandomEx(7);
         var closed = new HashSet<int>();
+        var fractional = new HashSet<int>();
         for (int i = 0; i < 300; i++)
         {
             Assert.InRange(r.Next(), 0, int.MaxValue);
@@ -36,9 +37,11 @@ public class RandomExTests
             int odd = r.NextOdd(2, 7);
             Assert.True(odd % 2 == 1 && odd >= 3 && odd < 7);
             Assert.Equal(1, r.Select(new[] { 0, 5, -1 }));
+            fractional.Add(r.Select(new[] { 0.3, -1, 0.2 }));
             Assert.Equal(5, r.SelectNFromM(8, 5).Distinct().Count(x => x >= 0 && x < 8));
         }
         Assert.Equal(new HashSet<int> { 3, 4 }, closed);
+        Assert.Equal(new HashSet<int> { 0, 2 }, fractional);
         Assert.Equal(-1, r.Select(new[] { 0, -2 }));
         Assert.Throws<Exception>(() => r.NextEven(3, 3));
         Assert.Throws<ArgumentException>(() => r.SelectNFromM(2, 3));

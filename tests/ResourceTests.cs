@@ -23,6 +23,7 @@ public class ResourceTests
         EngineHost.Clear();
         UnmountAll();
         string dir = Directory.CreateTempSubdirectory().FullName;
+        string cwd = Directory.GetCurrentDirectory();
         Directory.CreateDirectory(dir + "/local/cfg/sub");
         File.WriteAllBytes(dir + "/local/a.txt", Encoding.UTF8.GetBytes("\uFEFFlocal a"));
         File.WriteAllText(dir + "/local/cfg/b.txt", "local b");
@@ -66,9 +67,17 @@ public class ResourceTests
             Assert.False(((IPackage)EmbededPackage.Instance).ExistFile("a.txt"));
             Assert.Equal("zip a", Resource.ReadText("a.txt"));
             Assert.Equal(new List<string> { "cfg/b.txt", "cfg/y.txt", "cfg/zsub/w.txt" }, Resource.GetFiles("cfg", SearchOption.AllDirectories));
+
+            // An empty root is the working folder.
+            Resource.Unmount(Resource.MountPoint.TWO);
+            Directory.SetCurrentDirectory(dir + "/local");
+            Resource.MountLocal(Resource.MountPoint.TWO, "");
+            Assert.Equal("local a", Resource.ReadText("a.txt"));
+            Assert.Equal(new List<string> { "cfg/b.txt" }, Resource.GetFiles("cfg"));
         }
         finally
         {
+            Directory.SetCurrentDirectory(cwd);
             UnmountAll();
         }
     }

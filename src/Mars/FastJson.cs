@@ -514,15 +514,16 @@ public class FastJson {
         JSONType eleType = JSONReader.ReadType();
         int count = JSONReader.ReadInt32();
 
-        // Throws NullReferenceException when no target type is given.
-        Type clrType = type.GetElementType();
+        // Throws NullReferenceException when no target type is given. A generic list target takes
+        // its element type from its type argument.
+        Type clrType = type.IsGenericType ? type.GetGenericArguments()[0] : type.GetElementType();
 
         IList arr = null;
 
         // 用户类型
         if (clrType != null) {
-            // An array target collects into an ArrayList and is converted to that element type at
-            // the end.
+            // An array or list target collects into an ArrayList and is converted to that element
+            // type at the end.
             arr = new ArrayList();
         }
         // 数值类型(带类型)
@@ -617,7 +618,7 @@ public class FastJson {
             }
 
             if (clrType != null && clrType.IsEnum) {
-                val = Enum.Parse(clrType, val as string);
+                val = val is string ? Enum.Parse(clrType, val as string) : Enum.ToObject(clrType, val);
             }
 
             // The ArrayList grows with Add, while the fixed typed arrays are filled by index.
@@ -629,7 +630,8 @@ public class FastJson {
         }
 
         if (clrType != null) {
-            return (arr as ArrayList).ToArray(clrType);
+            Array ret = (arr as ArrayList).ToArray(clrType);
+            return type.IsInstanceOfType(ret) ? ret : Activator.CreateInstance(type, ret);
         }
 
         return arr;
@@ -665,7 +667,7 @@ public class FastJson {
             case TypeCode.Int16:
             case TypeCode.Int32:
             case TypeCode.Int64:
-                return value.Equals(0);
+                return value.Equals(Convert.ChangeType(0, type));
 
 
             case TypeCode.Single:

@@ -61,14 +61,26 @@ public class DbaseTests
     [Fact]
     public void RestorePropertiesParsesEachValueAsJson()
     {
-        Dbase db = Dbase.RestoreProperties("# comment\n\n a = 1\nb:\"s\"\nc [1,2]\nd={\"x\":true}\ne=\"\\u0041\"\n");
+        Dbase db = Dbase.RestoreProperties("# comment\n\n a = 1\nb:\"s\"\nc [1,2]\nd={\"x\":true}\ne=\"\\u0041\"\nf\\");
 
         Assert.Equal(1, db["a"]);
         Assert.Equal("s", db["b"]);
         Assert.Equal(new object[] { 1, 2 }, db["c"]);
         Assert.Equal(true, Assert.IsType<Dbase>(db["d"])["x"]);
         Assert.Equal("A", db["e"]);
-        Assert.Equal(5, db.Count);
+        Assert.True(db.ContainsKey("f\\"));
+        Assert.Equal(6, db.Count);
+    }
+
+    [Fact]
+    public void KeysIgnoreCaseOnlyWhenAsked()
+    {
+        var exact = new Dbase(false) { { "Key", 1 }, { "key", 2 } };
+        var loose = new Dbase(true) { { "Key", 1 }, { "key", 2 } };
+
+        Assert.Equal(2, exact.Count);
+        Assert.Equal(2, loose["KEY"]);
+        Assert.Single(loose);
     }
 
     [Fact]

@@ -15,6 +15,8 @@ public class FastJsonTests
         public float[] stats;
         public Dictionary<string, int> bag;
         public Hero friend;
+        public List<string> tags;
+        public DayOfWeek[] days;
     }
 
     [Fact]
@@ -40,7 +42,8 @@ public class FastJsonTests
     [Fact]
     public void UserObjectRoundTripsThroughFileSkippingDefaults()
     {
-        var hero = new Hero { name = "hero", level = 3, stats = new float[] { 1.5f, 2f }, bag = new Dictionary<string, int> { { "gold", 10 }, { "gem", 0 } }, friend = new Hero { name = "f" } };
+        var hero = new Hero { name = "hero", level = 3, stats = new float[] { 1.5f, 2f }, bag = new Dictionary<string, int> { { "gold", 10 }, { "gem", 0 } }, friend = new Hero { name = "f" },
+            tags = new List<string> { "a", "bcd" }, days = new[] { DayOfWeek.Monday, DayOfWeek.Sunday } };
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".fjsn");
         try
         {
@@ -52,6 +55,8 @@ public class FastJsonTests
             Assert.Equal(new float[] { 1.5f, 2f }, back.stats);
             Assert.Equal(new Dictionary<string, int> { { "gold", 10 } }, back.bag);
             Assert.Equal("f", back.friend.name);
+            Assert.Equal(new List<string> { "a", "bcd" }, back.tags);
+            Assert.Equal(new[] { DayOfWeek.Monday, DayOfWeek.Sunday }, back.days);
         }
         finally
         {

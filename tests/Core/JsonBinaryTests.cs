@@ -12,7 +12,7 @@ public class JsonBinaryTests
         return new Dbase("name", "hero", "id", 70000, "small", (short)-3, "big", -5000000000L, "ok", true,
             "rate", 2.5, "fixed", Float.New(1500L), "money", 12.5m, "ints", new int[] { 1, -2 },
             "strs", new string[] { "a", null, "" }, "units", list, "byId", new Dictionary<int, object> { { 5, "five" } },
-            "empty", new Dbase(), "none", null, "emptyList", new object[0]);
+            "empty", new Dbase(), "none", null, "emptyList", new object[0], "firstNull", new List<string> { null, "x" });
     }
 
     static void AssertSample(Dbase back)
@@ -34,6 +34,7 @@ public class JsonBinaryTests
         Assert.Empty((Dbase)back["empty"]);
         Assert.Null(back["none"]);
         Assert.Empty((object[])back["emptyList"]);
+        Assert.Equal(new object[] { null, "x" }, back["firstNull"]);
     }
 
     [Fact]

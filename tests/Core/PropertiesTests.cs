@@ -14,7 +14,7 @@ public class PropertiesTests
         defaults.SetProperty("port", "1");
         var props = new Properties(defaults);
 
-        props.LoadFromText(new StringReader("# comment\n\nPort = 8080\nname:\\u0041\\tB\nflag true\nkey\\=x=v\n"));
+        props.LoadFromText(new StringReader("# comment\n\nPort = 8080\nname:\\u0041\\tB\nflag true\nkey\\=x=v\nsep=\\\n"));
         var extra = new List<string>();
         props.LoadFromCommandLine("-Dlevel=3=4 plain -Dflag=false", (string[] args, ref int i) => extra.Add(args[i]));
 
@@ -22,6 +22,7 @@ public class PropertiesTests
         Assert.Equal(8080, props.GetPropertyInt("port", 0));
         Assert.Equal("A\tB", props.GetProperty("name", null));
         Assert.Equal("v", props.GetProperty("key=x", null));
+        Assert.Equal("\\", props.GetProperty("sep", null));
         Assert.Equal("3=4", props.GetProperty("level", null));
         Assert.False(props.GetPropertyBoolean("flag", true));
         Assert.Equal(new[] { "plain" }, extra);

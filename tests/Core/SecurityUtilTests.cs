@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Security.Cryptography;
 using System.Text;
 using Mars.Core;
@@ -90,6 +91,7 @@ public class EncryptIntTests
         Assert.Equal(150, (int)gold);
         Assert.True(gold > 149 && gold <= new EncryptInt(150) && 151 > gold);
         Assert.Equal("150", gold.ToString());
+        Assert.Contains(new EncryptInt(150), new HashSet<EncryptInt> { gold });
 
         object boxed = gold;
         typeof(EncryptInt).GetField("check", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(boxed, 12345);

@@ -13,7 +13,7 @@ public class Dbase : IDictionary<string, object>, System.Collections.IDictionary
 	protected Dictionary< string, Object > data;
 	public Dbase( bool ignoreCase )
 	{
-		data = new Dictionary< string, Object >( StringComparer.OrdinalIgnoreCase );
+		data = new Dictionary< string, Object >( ignoreCase ? StringComparer.OrdinalIgnoreCase : StringComparer.Ordinal );
 	}
 	public Dbase()
 	{
@@ -353,7 +353,8 @@ public class Dbase : IDictionary<string, object>, System.Collections.IDictionary
 
 	public Boolean Contains( KeyValuePair<String, Object> item )
 	{
-		return ContainsKey( item.Key );
+		Object value;
+		return TryGetValue( item.Key, out value ) && Object.Equals( value, item.Value );
 	}
 
 	public Boolean ContainsKey( String key )
@@ -363,7 +364,7 @@ public class Dbase : IDictionary<string, object>, System.Collections.IDictionary
 
 	public Boolean Remove( KeyValuePair<String, Object> item )
 	{
-		return Remove( item.Key );
+		return Contains( item ) && Remove( item.Key );
 	}
 
 	public Boolean Remove( String key )
@@ -393,7 +394,7 @@ public class Dbase : IDictionary<string, object>, System.Collections.IDictionary
 		while ( off < end )
 		{
 			aChar = inChars[off++];
-			if ( aChar != '\\' )
+			if ( aChar != '\\' || off == end )
 			{
 				outar[outLen++] = aChar;
 			}

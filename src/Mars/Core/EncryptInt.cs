@@ -71,7 +71,7 @@ namespace Mars.Core
         public override string ToString() {
             return EncryptValueUtils.DecryptInt(val, check).ToString();
         }
-        public override bool Equals(object obj) { return ((int)this).Equals(obj); }
+        public override bool Equals(object obj) { return obj is EncryptInt ? (int)this == (int)(EncryptInt)obj : ((int)this).Equals(obj); }
         public override int GetHashCode() { return ((int)this).GetHashCode(); }
     }
 }

@@ -275,8 +275,9 @@ namespace Mars.Core
             }
 
             // One tag covers the whole list. It comes from the declared element type for arrays,
-            // otherwise from the first element. Every later element must cast to that type, or the
-            // typed foreach throws InvalidCastException.
+            // otherwise from the first element, or from each element's own tag when the first is
+            // null. Every later element must cast to that type, or the typed foreach throws
+            // InvalidCastException.
             int elementType;
             Type type = arr.GetType();
             if (type.HasElementType)
@@ -290,7 +291,7 @@ namespace Mars.Core
             }
             else
             {
-                if (arr.Count > 0)
+                if (arr[0] != null)
                 {
                     var eleType = arr[0].GetType();
                     elementType = JsonBinary.GetTypeDesc(eleType);

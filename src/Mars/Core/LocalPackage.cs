@@ -24,7 +24,7 @@ namespace Mars.Core
 		public string GetPath(string path)
 		{
 			path = PathExt.CheckAndNormalizeName(path);
-			return root + "/" + path;
+			return root.Length > 0 ? root + "/" + path : path;
 		}
 
 		public byte[] ReadFile(string fname)

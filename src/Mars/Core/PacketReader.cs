@@ -257,6 +257,8 @@ namespace Mars.Core
                 return this.ReadInt8() == 1 ? string.Empty : null;
 			}
 			
+			this.CheckRemaining(length);
+
 			try
 			{
 				return Encoding.UTF8.GetString( this.content, this.seek, length);
@@ -279,6 +281,8 @@ namespace Mars.Core
                 return this.ReadInt8() == 1 ? string.Empty : null;
 			}
 			
+			this.CheckRemaining(length);
+
 			try
 			{
 				return Encoding.UTF8.GetString( this.content, this.seek, length );
@@ -481,6 +485,7 @@ namespace Mars.Core
         {
           return this.ReadInt8() == 1 ? new Dbase() : null;
         }
+        this.CheckRemaining(len);
         Dbase dbase = JsonBinary.Deserialize<Dbase>(this.content, this.seek, len);
           this.seek += len;
           return dbase;

@@ -48,7 +48,7 @@ namespace Mars.Core
 				return dir;
 			}
 
-			return dir.Replace('\\', '/');
+			return dir == null ? null : dir.Replace('\\', '/');
 		}
 
 		/// <summary>

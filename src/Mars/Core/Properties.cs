@@ -197,7 +197,7 @@ namespace Mars.Core
             while (off < end)
             {
                 aChar = inChars[off++];
-                if (aChar == '\\')
+                if (aChar == '\\' && off < end)
                 {
                     aChar = inChars[off++];
                     if (aChar == 'u')
@@ -322,7 +322,10 @@ namespace Mars.Core
 
         public bool Contains(string key)
         {
-            return Props.ContainsKey(key);
+            lock (Props)
+            {
+                return Props.ContainsKey(key);
+            }
         }
 
         public int GetPropertyInt(string key, int defaultValue)

@@ -162,16 +162,17 @@ public class RandomEx
 	// 权重数组, 【内部检索 >0 的计算】
 	public int Select(double []arr, int totalWeight = -1){
 		if(arr == null || arr.Length <= 0) return -1;
-		if(totalWeight <= 0){
-			totalWeight = 0;
-			foreach(int i in arr){
+		double sum = totalWeight;
+		if(sum <= 0){
+			sum = 0;
+			foreach(double i in arr){
 				if(i <= 0) continue;
-				totalWeight += i;
+				sum += i;
 			}
-			if(totalWeight <= 0) return -1;
+			if(sum <= 0) return -1;
 		}
 		
-		int r = Next(totalWeight);
+		double r = Next() / (int.MaxValue + 1.0) * sum;
 
 		double w = 0;
 		for(int i = 0; i < arr.Length; ++i){

@@ -34,6 +34,10 @@ namespace Mars.Core
         {
             lock (this.cs)
             {
+                if (count == 0)
+                {
+                    return;
+                }
                 MakeSureCapacity(count);
 
                 int from = windex;

@@ -96,7 +96,10 @@ namespace Mars.Core
         public static RpcConnection GetRpcConnection(int id)
         {
             RpcConnection conn;
-            allConn.TryGetValue(id, out conn);
+            lock (allConn)
+            {
+                allConn.TryGetValue(id, out conn);
+            }
             if (conn == null) return null;
             return conn;
         }
@@ -1363,6 +1366,7 @@ namespace Mars.Core
                     (topLen - start));
             }
 
+            lock (syncRoot)
             lock (toBeSendQueue)
             {
                 var len = packets.Length;

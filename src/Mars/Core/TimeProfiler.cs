@@ -88,7 +88,11 @@ namespace Mars.Core
                 return;
             }
 
-            ProfileData d = tMap[name];
+            ProfileData d = null;
+            if (!tMap.TryGetValue(name, out d))
+            {
+                return;
+            }
 
             //计时结束
             float time = (float)d.timer.TasteTime;
