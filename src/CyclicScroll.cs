@@ -51,14 +51,14 @@ public class CyclicScroll : MonoBehaviour
 
         if (Vertical)
         {
-            Vector2 pos = transform.localPosition;
+            Vector3 pos = transform.localPosition;
             // Lerp clamps t to 0..1. Only the chosen axis is written.
             pos.y = Mathf.Lerp(StartValue, EndValue, currValue / Duration);
             transform.localPosition = pos;
         }
         else
         {
-            Vector2 pos = transform.localPosition;
+            Vector3 pos = transform.localPosition;
             pos.x = Mathf.Lerp(StartValue, EndValue, currValue / Duration);
             transform.localPosition = pos;
         }

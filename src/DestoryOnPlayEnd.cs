@@ -12,13 +12,13 @@ public class DestoryOnPlayEnd : MonoBehaviour {
 
     void Update() {
         // Particles take precedence: the object is destroyed once all of them have stopped,
-        // otherwise once the current state on layer 0 completes a pass.
+        // otherwise once the current state on layer 0 completes a pass (at once without an Animator).
         if (allPart.Length > 0) {
             foreach (var v in allPart)
                 if (!v.isStopped)
                     return;
             Destroy(gameObject);
-        } else if (animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
+        } else if (animator == null || animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
             Destroy(gameObject);
         }
     }

@@ -79,6 +79,11 @@ public class FostedGlass : MonoBehaviour
         {
             material = GenerateMaterial(shader);
         }
+        if (material == null)
+        {
+            Graphics.Blit(sourceTexture, destTexture);
+            return;
+        }
         //连续缩小采样区  
         float widthMod = 1.0f / (1.0f * (1 << DownSampleNum));
 

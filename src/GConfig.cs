@@ -170,6 +170,10 @@ public class GConfig
         foreach (var path in paths)
         {
             var dict = ReadDictDbase(path, key);
+            if (dict == null)
+            {
+                continue;
+            }
             foreach (var kvp in dict)
             {
                 result.Add(kvp.Key, kvp.Value);
@@ -205,6 +209,10 @@ public class GConfig
         foreach (var path in paths)
         {
             var dict = ReadIntDictDbase(path, key);
+            if (dict == null)
+            {
+                continue;
+            }
             foreach (var kvp in dict)
             {
                 result.Add(kvp.Key, kvp.Value);

@@ -74,7 +74,7 @@ public class ListViewEx : MonoBehaviour
             if (null == itemList)
                 return null;
 
-            return GetItemByIndex(itemList.Count - 1); 
+            return GetItemByIndex(dataAmount - 1); 
         }
     }
 
@@ -899,7 +899,7 @@ public class ListViewEx : MonoBehaviour
         {
             if (dataIndex < 0 || dataIndex >= parent.Data.Count)
                 return false;
-            return parent.Data[dataIndex] == data;
+            return Equals(parent.Data[dataIndex], data);
         }
 
         public void RefreshData()

@@ -9,6 +9,7 @@ public class MemoryReader
     byte[] content;
     int offset;
     int seek;
+    int end;
     /// <param name="bs">输入流</param>
     /// <param name="offset">偏移量</param>
     /// <param name="len">要读取长度</param>
@@ -20,6 +21,7 @@ public class MemoryReader
         this.content = bs;
         this.offset = offset;
         this.seek = this.offset;
+        this.end = offset + len;
     }
     /// <summary>
     /// 读取有符整数 8
@@ -191,7 +193,7 @@ public class MemoryReader
     }
     private void CheckReadLength(int len)
     {
-        if (len < 0 || len > content.Length - seek) throw new Exception("读取长度超出buffer范围");
+        if (len < 0 || len > end - seek) throw new Exception("读取长度超出buffer范围");
     }
 
     public byte[] ReadBuffer()

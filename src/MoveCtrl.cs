@@ -38,7 +38,7 @@ public class MoveCtrl : MonoBehaviour {
         // A speed of zero skips both the movement and the wrap.
         if (moveSpeed.Equals(0)) return;
 
-        transform.Translate(Vector3.down * moveSpeed * Time.smoothDeltaTime, Space.World);
+        transform.Translate(Vector3.down * moveSpeed * Time.deltaTime, Space.World);
 
 
 		// Below minus its own height means fully out of view. Adding OurLength puts it above the

@@ -9,12 +9,16 @@ public class ResourceEx
     public static void LoadShaderPermanent(string assetPath)
     {
         Object[] objs = LoadAllPermanent(assetPath);
+        if (objs == null)
+        {
+            return;
+        }
         foreach (var item in objs)
         {
             Shader shader = item as Shader;
             if (shader != null)
             {
-                allShaders.Add(shader.name, shader);
+                allShaders[shader.name] = shader;
             }
         }
     }

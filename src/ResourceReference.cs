@@ -271,7 +271,7 @@ public partial class ResourceReference
         string bundlePath = GetFullPath(assetPath);
 
         AssetBundleInfo info;
-        if (!allLoadedAssetBundle.TryGetValue(bundleName, out info))
+        if (!allLoadedAssetBundle.TryGetValue(bundleName, out info) || info.isUnload)
         {
             AssetBundle bundle = AssetBundle.LoadFromFile(bundlePath);
             if (bundle == null)
@@ -280,7 +280,7 @@ public partial class ResourceReference
             }
 
             info = new AssetBundleInfo(bundleName, assetPath, bundle);
-            allLoadedAssetBundle.Add(bundleName, info);
+            allLoadedAssetBundle[bundleName] = info;
         }
         return new ResourceReference(info);
     }

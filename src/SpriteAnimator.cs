@@ -28,7 +28,8 @@ public class SpriteAnimator : MonoBehaviour {
 
     /// <summary>
     /// Re-enabling restarts from the first frame and recomputes the frame count; changes to Sprites
-    /// or the wrap mode take effect only here or in Start.
+    /// or the wrap mode take effect only here or in Start, or, when no sprites were ever set there,
+    /// at the first frame that has them.
     /// </summary>
     void OnEnable() {
         Prepare();
@@ -69,6 +70,8 @@ public class SpriteAnimator : MonoBehaviour {
         // With no sprites, Update assigns null and clears the target's sprite.
         if (Sprites == null || Sprites.Length <= 0)
             return null;
+        if (_framesCount <= 0)
+            Prepare();
         var time = Time.time - _startTime;
         var currFrame = (int)(time * FramesPerSecond);
         if (_animWrapMode == AnimWrapMode.Normal && _times > 0) {

@@ -48,9 +48,16 @@ public class SpriteMgr
             if (obj == null)
             {
                 LogMgr.Instance.Error("Can't find {0} from ab:{1}", assetName, abName);
+                res.Dispose();
                 return;
             }
             USpriteAtlas atlas = obj.GetComponent<USpriteAtlas>();
+            if (atlas == null)
+            {
+                LogMgr.Instance.Error("It is not bind USpriteAtlas");
+                res.Dispose();
+                return;
+            }
             atlas.UpdateSprite();
 
             atlasInfo = new SpriteAtlasInfo();
@@ -95,12 +102,14 @@ public class SpriteMgr
             if (obj == null)
             {
                 LogMgr.Instance.Error("Can't find {0} from ab:{1}", assetName, abName);
+                res.Dispose();
                 return null;
             }
             USpriteAtlas atlas = obj.GetComponent<USpriteAtlas>();
             if (atlas == null)
             {
                 LogMgr.Instance.Error("It is not bind USpriteAtlas");
+                res.Dispose();
                 return null;
             }
             atlas.UpdateSprite();

@@ -39,13 +39,16 @@ public abstract class UniqueIdStat
             System.Type t = ob.GetType();
 
             int count;
-            if (!dic.TryGetValue(t, out count))
+            lock (dic)
             {
-                dic.Add(t, 1);
-            }
-            else
-            {
-                dic[t] = count + 1;
+                if (!dic.TryGetValue(t, out count))
+                {
+                    dic.Add(t, 1);
+                }
+                else
+                {
+                    dic[t] = count + 1;
+                }
             }
         }
 
@@ -54,30 +57,36 @@ public abstract class UniqueIdStat
             System.Type t = ob.GetType();
 
             int count;
-            // Deletions for a type that was never counted are ignored.
-            if (!dic.TryGetValue(t, out count)) return;
+            lock (dic)
+            {
+                // Deletions for a type that was never counted are ignored.
+                if (!dic.TryGetValue(t, out count)) return;
 
-            dic[t] = count - 1;
+                dic[t] = count - 1;
+            }
         }
 
         public static void Output(string fileName)
         {
             GC.Collect();
-            List<System.Type> list = new List<System.Type>(dic.Keys);
-            // Ascending by count, so the most numerous types are logged last.
-            list.Sort((Type a, Type b) =>
+            lock (dic)
             {
-                int ai = dic[a];
-                int bi = dic[b];
-                return ai.CompareTo(bi);
-             } );
+                List<System.Type> list = new List<System.Type>(dic.Keys);
+                // Ascending by count, so the most numerous types are logged last.
+                list.Sort((Type a, Type b) =>
+                {
+                    int ai = dic[a];
+                    int bi = dic[b];
+                    return ai.CompareTo(bi);
+                 } );
                 
-            List<string> lines = new List<string>();
-            foreach (var t in list)
-            {
-                Mars.Core.LogMgr.Instance.Info("{0} {1}",t,dic[t]);
-                lines.Add(string.Format("{0} {1}", t, dic[t]));
+                List<string> lines = new List<string>();
+                foreach (var t in list)
+                {
+                    Mars.Core.LogMgr.Instance.Info("{0} {1}",t,dic[t]);
+                    lines.Add(string.Format("{0} {1}", t, dic[t]));
+                }
+                System.IO.File.WriteAllLines(fileName, lines);
             }
-            System.IO.File.WriteAllLines(fileName, lines);
         }
     }

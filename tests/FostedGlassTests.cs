@@ -5,13 +5,15 @@ using Xunit;
 
 public class FostedGlassTests
 {
-    [Fact]
-    public void BlursTheCameraImageThroughGraphics()
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void BlursTheCameraImageOrPassesItOnWithoutASupportedShader(bool supported)
     {
         EngineHost.Clear();
         Screen.SetResolution(1920, 1080, false);
         var glass = new GameObject("camera", typeof(Camera)).AddComponent<FostedGlass>();
-        glass.shader = new Shader();
+        glass.shader = new Shader { isSupported = supported };
         var log = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(log);

@@ -52,6 +52,9 @@ public class GConfigTests
             Assert.Equal(2, config.ReadDictDbase("items", "name")["Bow"].Query("id"));
             Assert.Equal("Sword", config.ReadIntDictDbase("items", "id")[1].Query("name"));
             Assert.Equal("Sword", config.ReadDbase("hero.fj").Query("name"));
+            // A missing file among several paths is skipped.
+            Assert.Equal(2, config.ReadDictDbase(new[] { "items", "none" }, "name")["Bow"].Query("id"));
+            Assert.Equal("Sword", config.ReadIntDictDbase(new[] { "none", "items" }, "id")[1].Query("name"));
             // Signed with another key than the built-in one: the data comes back, the check fails.
             Assert.Equal(plain, config.ReadMixedEncBytes("secret"));
             Assert.Contains("Check secret failed.", log.ToString());

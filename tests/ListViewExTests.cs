@@ -51,6 +51,10 @@ public class ListViewExTests
         Assert.Equal(new Vector2(0, -600), PosOf(created, "12"));
         Assert.Same(created.Find(g => g.name == "10"), list.GetItemByIndex(10));
 
+        scroll.verticalNormalizedPosition = 0;
+        EngineHost.RunFrame(0.02f);
+        Assert.Same(created.Find(g => g.name == "19"), list.Last);
+
         scroll.verticalNormalizedPosition = 1;
         EngineHost.RunFrame(0.02f);
         Assert.Equal("0,1,2,3,4,5", Shown(created));

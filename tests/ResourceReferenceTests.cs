@@ -32,7 +32,10 @@ public class ResourceReferenceTests
 
         r3.Unload(true);
         Assert.True(r3.Load("a.txt") == null);
+        ResourceReference r4 = ResourceReference.Create("pack");
+        Assert.True(r4.Load("a.txt") != null);
         r3.Dispose();
+        r4.Dispose();
         ResourceReference.UnloadUnusedAssets();
     }
 
@@ -49,6 +52,7 @@ public class ResourceReferenceTests
 
         Assert.Same(dialog, ResourceEx.LoadMainAsset<GameObject>("dialog"));
         Assert.Null(ResourceEx.LoadMainAsset<Font>("dialog"));
+        ResourceEx.LoadShaderPermanent("shaders");
         ResourceEx.LoadShaderPermanent("shaders");
         Assert.Same(shader, ResourceEx.FindShader("Blur"));
         Assert.Null(ResourceEx.FindShader("Missing"));

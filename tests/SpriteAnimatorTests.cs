@@ -28,6 +28,18 @@ public class SpriteAnimatorTests
         }
         Assert.Equal(new[] { frames[0], frames[1], frames[2], frames[1], frames[0], frames[1] }, shown);
     }
+
+    [Fact]
+    public void PlaysSpritesSetAfterAnEmptyStart()
+    {
+        EngineHost.Clear();
+        var go = new GameObject("flag", typeof(SpriteRenderer));
+        var animator = go.AddComponent<SpriteAnimator>();
+        EngineHost.RunFrame(0.25f);
+        var frames = animator.Sprites = Frames(2);
+        EngineHost.RunFrame(0.25f);
+        Assert.Same(frames[0], go.GetComponent<SpriteRenderer>().sprite);
+    }
 }
 
 public class FramePlayerTests
