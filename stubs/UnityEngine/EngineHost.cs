@@ -46,7 +46,7 @@ namespace UnityEngine
             float dt = deltaTime >= 0 ? deltaTime : (float)(now - lastFrame);
             lastFrame = now;
             Time.frameCount++;
-            Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = dt;
+            Time.deltaTime = Time.unscaledDeltaTime = dt;
             Time.time += dt;
             Time.realtimeSinceStartup += dt;
 
@@ -116,7 +116,7 @@ namespace UnityEngine
             raycastHits.Clear();
             GUI.labels.Clear();
             Time.frameCount = 0;
-            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.smoothDeltaTime = Time.realtimeSinceStartup = 0;
+            Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0;
             lastFrame = clock.Elapsed.TotalSeconds;
             HasQuit = false;
             Application.Reset();
