@@ -7,7 +7,6 @@ namespace UnityEngine
 
         public static float unscaledDeltaTime { get; internal set; }
 
-
         // Seconds since the start, at the beginning of this frame.
         public static float time { get; internal set; }
 
