@@ -2,8 +2,6 @@ namespace ILRuntime.Runtime.Generated
 {
     internal class JsonFx_Json_JsonSerializationException_Binding
     {
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate redirection;
-
         public JsonFx_Json_JsonSerializationException_Binding()
         {
         }
@@ -16,7 +14,7 @@ namespace ILRuntime.Runtime.Generated
             global::System.Type type;
             flag = global::System.Reflection.BindingFlags.DeclaredOnly | global::System.Reflection.BindingFlags.Instance | global::System.Reflection.BindingFlags.Static | global::System.Reflection.BindingFlags.Public;
             type = typeof(global::JsonFx.Json.JsonSerializationException);
-            args = new global::System.Type[0] {};
+            args = new global::System.Type[0];
             method = type.GetConstructor(flag, null, args, null);
             app.RegisterCLRMethodRedirection(method, Ctor_0);
         }

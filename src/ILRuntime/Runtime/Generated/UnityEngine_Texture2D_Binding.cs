@@ -6,12 +6,6 @@ namespace ILRuntime.Runtime.Generated
 {
     internal partial class UnityEngine_Texture2D_Binding
     {
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate readPixelsRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate applyRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate ctorRedirection ;
-
         // ctor
         public UnityEngine_Texture2D_Binding()
         {

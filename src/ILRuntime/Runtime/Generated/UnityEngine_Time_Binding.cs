@@ -5,16 +5,6 @@ namespace ILRuntime.Runtime.Generated
 {
     internal partial class UnityEngine_Time_Binding
     {
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate deltaTimeRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate unscaledDeltaTimeRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate realtimeSinceStartupRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate frameCountRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate timeRedirection ;
-
         // ctor
         public UnityEngine_Time_Binding()
         {

@@ -5,10 +5,6 @@ namespace ILRuntime.Runtime.Generated
 {
     internal partial class UnityEngine_Touch_Binding
     {
-        static ILRuntime.Runtime.Enviorment.CLRRedirectionDelegate positionRedirection ;
-
-        static ILRuntime.Runtime.Enviorment.CLRCreateDefaultInstanceDelegate defaultInstanceCreator ;
-
         // ctor
         public UnityEngine_Touch_Binding()
         {
