@@ -11,11 +11,11 @@ public class TurntableDrawBehaviour : MonoBehaviour
 {
 	public Action OnEndTurning;
 
-	public float MaxSpeed = (12);
+	public float MaxSpeed = 12;
 	public float MinSpeed = 1;
-	public float SpeedUpTime = (1.5f);
-	public float SpeedDownTime = (3);
-	public float KeepTime = (1);
+	public float SpeedUpTime = 1.5f;
+	public float SpeedDownTime = 3;
+	public float KeepTime = 1;
 
 	float VirtualStartAngle;
 	float TargetAngle;
