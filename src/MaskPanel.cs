@@ -27,7 +27,7 @@ public class MaskPanel : MonoBehaviour
     {
         this.Bind();
 
-        return (T)(object)this.outlet.Get(key);
+        return (T)this.outlet.Get(key);
     }
 
     void Bind()
