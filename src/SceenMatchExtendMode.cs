@@ -24,12 +24,12 @@ public class SceenMatchExtendMode : MonoBehaviour
         lastSceenWidth = Screen.width;
         lastSceenHeight = Screen.height;
 
-        float refAspectRatio = 1280 / 720f;
+        float refAspectRatio = Platform.DesignHeight / Platform.DesignWidth;
         float aspectRatio = 1f * Screen.height / Screen.width;
 
         if (aspectRatio >= refAspectRatio)
         {   //更长几何意义上所有宽度为基准 1280*720 的屏幕宽
-            Platform.HalfOfScreenWidth = refSize * 720 / 1280f;
+            Platform.HalfOfScreenWidth = refSize * Platform.DesignWidth / Platform.DesignHeight;
             Platform.HalfOfScreenHeight = Platform.HalfOfScreenWidth * Screen.height / Screen.width;
             _camera.orthographicSize = Platform.HalfOfScreenHeight;
 
