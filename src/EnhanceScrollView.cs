@@ -423,8 +423,7 @@ public class EnhanceScrollView : MonoBehaviour
             value = dFactor * marginDis;
         }
 
-        float originHorizontalValue = curHorizontalValue;
-        LerpTweenToTarget(originHorizontalValue, curHorizontalValue + value, true);
+        LerpTweenToTarget(curHorizontalValue, curHorizontalValue + value, true);
     }
 
     /// <summary>
