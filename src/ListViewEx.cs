@@ -152,19 +152,19 @@ public class ListViewEx : MonoBehaviour
             return;
         }
 
-        GameObject firstGobj = null;
+        GameObject itemGobj = null;
         List<GameObject> destroyItems = new List<GameObject>(content.childCount);
         for (int i = 0; i < content.childCount; i++)
         {
-            firstGobj = content.GetChild(i).gameObject;
-            destroyItems.Add(firstGobj);
+            itemGobj = content.GetChild(i).gameObject;
+            destroyItems.Add(itemGobj);
         }
         for(int i = 0; i < destroyItems.Count; i++)
         {
-            firstGobj = destroyItems[i];
+            itemGobj = destroyItems[i];
             if (onDisposeItem != null)
             {
-                onDisposeItem(firstGobj);
+                onDisposeItem(itemGobj);
             }
         }
     }
@@ -599,21 +599,21 @@ public class ListViewEx : MonoBehaviour
             if (dataCount != 0)
             {
                 float newSizeDeltaX = PerColCount * ItemWidth + (PerColCount - 1) * ItemSpaceX;
-                int mode = (dataCount + PerColCount - 1) / PerColCount;
-                float newSizeDeltaY = mode * ItemHeight + (mode - 1) * ItemSpaceY;
+                int lineCount = (dataCount + PerColCount - 1) / PerColCount;
+                float newSizeDeltaY = lineCount * ItemHeight + (lineCount - 1) * ItemSpaceY;
 
                 totalColCount = PerColCount;
-                totalRowCount = mode;
+                totalRowCount = lineCount;
 
                 content.sizeDelta = new Vector2(newSizeDeltaX, newSizeDeltaY);
 
-                if (mode <= ShowRow)
+                if (lineCount <= ShowRow)
                 {
                     verticalNormalizedSteps.Add(1);
                 }
                 else
                 {
-                    int i_total = mode - ShowRow;
+                    int i_total = lineCount - ShowRow;
                     for (int i = 0; i <= i_total; i++)
                     {
                         verticalNormalizedSteps.Add((i_total - i) / (float)i_total);
@@ -632,21 +632,21 @@ public class ListViewEx : MonoBehaviour
             if (dataCount != 0)
             {
                 float newSizeDeltaY = PerRowCount * ItemHeight + (PerRowCount - 1) * ItemSpaceY;
-                int mode = (dataCount + PerRowCount - 1) / PerRowCount;
-                float newSizeDeltaX = mode * ItemWidth + (mode - 1) * ItemSpaceX;
+                int lineCount = (dataCount + PerRowCount - 1) / PerRowCount;
+                float newSizeDeltaX = lineCount * ItemWidth + (lineCount - 1) * ItemSpaceX;
 
-                totalColCount = mode;
+                totalColCount = lineCount;
                 totalRowCount = PerRowCount;
 
                 content.sizeDelta = new Vector2(newSizeDeltaX, newSizeDeltaY);
 
-                if (mode <= ShowCol)
+                if (lineCount <= ShowCol)
                 {
                     horizontalNormalizedSteps.Add(0);
                 }
                 else
                 {
-                    int i_total = mode - ShowCol;
+                    int i_total = lineCount - ShowCol;
                     for (int i = 0; i <= i_total; i++)
                     {
                         horizontalNormalizedSteps.Add(i / (float)i_total);
