@@ -91,36 +91,35 @@ public partial class ResourceReference
         {
             if (assetBundle == null)
             {
-                return (T)null;
+                return null;
             }
-            T val = assetBundle.LoadAsset<T>(assetName);
-            if (val == null)
+            T asset = assetBundle.LoadAsset<T>(assetName);
+            if (asset == null)
             {
-                return (T)null;
+                return null;
             }
             if (assetName == bundleName)
             {
-                mainAsset = val;
+                mainAsset = asset;
             }
-            RegisterLoadedAsset(val);
-            return val;
+            RegisterLoadedAsset(asset);
+            return asset;
         }
 
-        public Object[] LoadAll(System.Type systemTypeInstance)
+        public Object[] LoadAll(System.Type type)
         {
             if (assetBundle == null)
             {
                 return null;
             }
-            Object[] array = assetBundle.LoadAllAssets(systemTypeInstance);
+            Object[] array = assetBundle.LoadAllAssets(type);
             if (array == null)
             {
                 return null;
             }
-            Object[] array2 = array;
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < array.Length; i++)
             {
-                Object asset = array2[i];
+                Object asset = array[i];
                 RegisterLoadedAsset(asset);
             }
             return array;
@@ -137,10 +136,9 @@ public partial class ResourceReference
             {
                 return null;
             }
-            T[] array2 = array;
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < array.Length; i++)
             {
-                T asset = array2[i];
+                T asset = array[i];
                 RegisterLoadedAsset(asset);
             }
             return array;
@@ -157,10 +155,9 @@ public partial class ResourceReference
             {
                 return null;
             }
-            Object[] array2 = array;
-            for (int i = 0; i < array2.Length; i++)
+            for (int i = 0; i < array.Length; i++)
             {
-                Object asset = array2[i];
+                Object asset = array[i];
                 RegisterLoadedAsset(asset);
             }
             return array;
@@ -238,9 +235,9 @@ public partial class ResourceReference
         return assetBundle.Load<T>(assetName);
     }
 
-    public Object[] LoadAll(System.Type systemTypeInstance)
+    public Object[] LoadAll(System.Type type)
     {
-        return assetBundle.LoadAll(systemTypeInstance);
+        return assetBundle.LoadAll(type);
     }
 
     public T[] LoadAll<T>() where T : Object
