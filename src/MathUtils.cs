@@ -99,15 +99,15 @@ public static class MathUtils
         {
             return (oy - py) * (oy - yMin) > 0 ? new Vector2(ox, yMin) : new Vector2(ox, yMax);
         }
-        var torri = (ox - px) * (ox - xMax) > 0;
-        var tppsi = (oy - py) * (oy - yMax) > 0;
+        var towardsXMax = (ox - px) * (ox - xMax) > 0;
+        var towardsYMax = (oy - py) * (oy - yMax) > 0;
         var a = (oy - py) / (ox - px);
         var b = oy - a * ox;
-        var v = a * (torri ? xMax : xMin) + b;
+        var v = a * (towardsXMax ? xMax : xMin) + b;
         if (v <= yMax && v >= yMin)
-            return new Vector2(torri ? xMax : xMin, v);
-        var x = ((tppsi ? yMax : yMin) - b) / a;
-        return new Vector2(x, tppsi ? yMax : yMin);
+            return new Vector2(towardsXMax ? xMax : xMin, v);
+        var x = ((towardsYMax ? yMax : yMin) - b) / a;
+        return new Vector2(x, towardsYMax ? yMax : yMin);
     }
 
     /// <summary>
