@@ -5,7 +5,7 @@ public class UCSUtil
     private static readonly char[] int2Chars = { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
     private static readonly char[] charBuffer = new char[64];
     private static readonly int[] minuteAndSecond = new int[2];
-    private static readonly int[] hourAndMinute = new int[3];
+    private static readonly int[] hourMinuteAndSecond = new int[3];
 
     private static int GetIntLen(int value)
     {
@@ -90,10 +90,10 @@ public class UCSUtil
         }
         else
         {
-            hourAndMinute[0] = hour;
-            hourAndMinute[1] = minute;
-            hourAndMinute[2] = second;
-            return GetIntString(hourAndMinute, ':');
+            hourMinuteAndSecond[0] = hour;
+            hourMinuteAndSecond[1] = minute;
+            hourMinuteAndSecond[2] = second;
+            return GetIntString(hourMinuteAndSecond, ':');
         }
     }
     private static string[] formatTimeBuffer = new string[1000];
