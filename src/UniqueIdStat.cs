@@ -32,7 +32,6 @@ public abstract class UniqueIdStat
         public static bool IsEnabled = false;
 
         private static Dictionary<System.Type, int> dic = new Dictionary<System.Type, int>();
-        private static Comparison<System.Type> cnv;
 
         internal static void NewObject(UniqueIdStat ob)
         {
