@@ -96,7 +96,7 @@ public class HttpGetBytes{
 
             resp = req.GetResponse();
 
-            Stream S = resp.GetResponseStream();
+            Stream stream = resp.GetResponseStream();
             using (MemoryStream buf = new MemoryStream())
             {
                 byte[] recvBuf = new byte[HttpGetBytes.STEP];
@@ -106,7 +106,7 @@ public class HttpGetBytes{
                 int hasDoneLen = 0;
                 int bufCount;
                 
-                while ((bufCount = S.Read(recvBuf, 0, recvBuf.Length)) > 0){
+                while ((bufCount = stream.Read(recvBuf, 0, recvBuf.Length)) > 0){
                     buf.Write(recvBuf, 0, bufCount);
 
                     hasDoneLen += bufCount;
@@ -167,7 +167,7 @@ public class HttpGetFile{
             progress = hasDone / (3 * 1024 * 1024f);
         }
         else {
-            progress = (float)hasDone / (float)total;
+            progress = (float)hasDone / total;
         }
         
         if (progress > 0.99f){
@@ -293,7 +293,7 @@ public class HttpGetFile{
             {
                 ((HttpWebRequest)req).AllowAutoRedirect = false; //只需要数据协议重定向, 如果是服务器重定向, 那是服务器的问题, 工具不用处理
                 if (hasDoneLen > 0) {
-                    ((HttpWebRequest)req).AddRange((int)hasDoneLen);
+                    ((HttpWebRequest)req).AddRange(hasDoneLen);
                 }
             }
  
@@ -304,9 +304,9 @@ public class HttpGetFile{
             int total = hasDoneLen + (int)resp.ContentLength;
             Progress = UpdateProgress(total, hasDoneLen);
 
-            Stream S = resp.GetResponseStream();
+            Stream stream = resp.GetResponseStream();
             int bufCount;
-            while ((bufCount = S.Read(recvBuf, 0, recvBuf.Length)) > 0){
+            while ((bufCount = stream.Read(recvBuf, 0, recvBuf.Length)) > 0){
 
                 // A write failure stops the download with an "io" error rather than "web".
                 var errCode = WriterStream(writer, recvBuf, 0, bufCount);
