@@ -303,12 +303,12 @@ public class Localize
         return result;
     }
 
-    public static Dbase[] Translate(Dbase[] dict)
+    public static Dbase[] Translate(Dbase[] dbases)
     {
-        var result = new Dbase[dict.Length];
+        var result = new Dbase[dbases.Length];
         for (int i = 0; i < result.Length;i++ )
         {
-            result[i] = Translate(dict[i]);
+            result[i] = Translate(dbases[i]);
         }
         return result;
     }
