@@ -57,8 +57,7 @@ public static class Ipv6Support {
 
     public static string GetHttpUrl(string host, string path)
     {
-		string newServerIp = host;
-        return "http://" + newServerIp + "/" + path;
+        return "http://" + host + "/" + path;
     }
 
     /// <summary>
