@@ -34,8 +34,8 @@ public class MemoryWriter
 	{
 		// The cast to byte would silently drop high bits, so out-of-range values are rejected
 		// here. In range, -1 is written as FF.
-		if (x > 127 || x < -128)
-			throw new Exception(string.Format("Int8的有限范围为[{0:d},{1:d}]", -128, 127));
+		if (x > sbyte.MaxValue || x < sbyte.MinValue)
+			throw new Exception(string.Format("Int8的有限范围为[{0:d},{1:d}]", sbyte.MinValue, sbyte.MaxValue));
 		Write((byte)x);
 	}
 
@@ -43,8 +43,8 @@ public class MemoryWriter
 	//写8位无符号整数
 	public void WriteUint8(uint x)
 	{
-		if (x > 255)
-			throw new Exception(string.Format("Uint8的有限范围为[{0:d},{1:d}]", 0, 255));
+		if (x > byte.MaxValue)
+			throw new Exception(string.Format("Uint8的有限范围为[{0:d},{1:d}]", 0, byte.MaxValue));
 		Write((byte)x);
 	}
 
@@ -52,8 +52,8 @@ public class MemoryWriter
 	//写16位带符号整数
 	public void WriteInt16(int x)
 	{
-		if (x > 32767 || x < -32768)
-			throw new Exception(string.Format("int16的有限范围为[{0:d},{1:d}]", -32768, 32767));
+		if (x > short.MaxValue || x < short.MinValue)
+			throw new Exception(string.Format("int16的有限范围为[{0:d},{1:d}]", short.MinValue, short.MaxValue));
 		Write((short)x);
 	}
 
@@ -61,8 +61,8 @@ public class MemoryWriter
 	//写16位无符号整数
 	public void WriteUint16(uint x)
 	{
-		if (x > 65535)
-			throw new Exception(string.Format("Uint16的有限范围为[{0:d},{1:d}]", 0, 65535));
+		if (x > ushort.MaxValue)
+			throw new Exception(string.Format("Uint16的有限范围为[{0:d},{1:d}]", 0, ushort.MaxValue));
 		// Values 32768..65535 pass through a negative short but still emit the same two bytes,
 		// e.g. 65535 gives FF FF.
 		Write((short)x);
@@ -220,7 +220,7 @@ public class MemoryWriter
 		}
 		// The limit counts UTF-8 bytes, not characters, so 100 three-byte characters (300 bytes)
 		// throw.
-		if (bs.Length > 255)
+		if (bs.Length > byte.MaxValue)
 			throw new Exception("发送字符串失败（字符串长度超过255个字节）");
 		WriteUint8((uint)bs.Length);
 		if (bs.Length > 0)
@@ -241,7 +241,7 @@ public class MemoryWriter
 			WriteInt8(0);
 			return;
 		}
-		if (count > 65535)
+		if (count > ushort.MaxValue)
 			throw new Exception("发送字符串失败（字符串长度超过65535个字节）");
 		WriteUint16((uint)count);
 		if (count > 0)
