@@ -233,32 +233,32 @@ namespace Mars.Core
 
         private static void SetNoCookie(ref byte ctrlWord)
         {
-            ctrlWord = (byte)(ctrlWord | (byte)0x04);
+            ctrlWord = (byte)(ctrlWord | CTRL_NO_COOKIE_BIT);
         }
 
         private static void SetResponse(ref byte ctrlWord)
         {
-            ctrlWord = (byte)(ctrlWord | (byte)0x01);
+            ctrlWord = (byte)(ctrlWord | CTRL_WORD_RESPONSE_BIT);
         }
 
         private static void SetCompress(ref byte ctrlWord)
         {
-            ctrlWord = (byte)(ctrlWord | (byte)0x02);
+            ctrlWord = (byte)(ctrlWord | CTRL_WORD_COMPRESS_BIT);
         }
 
         private static bool IsNoCookie(byte ctrlWord)
         {
-            return (ctrlWord & (byte)0x04) != 0;
+            return (ctrlWord & CTRL_NO_COOKIE_BIT) != 0;
         }
 
         private static bool IsResponse(byte ctrlWord)
         {
-            return (ctrlWord & (byte)0x01) != 0;
+            return (ctrlWord & CTRL_WORD_RESPONSE_BIT) != 0;
         }
 
         private static bool IsCompressed(byte ctrlWord)
         {
-            return (ctrlWord & (byte)0x02) != 0;
+            return (ctrlWord & CTRL_WORD_COMPRESS_BIT) != 0;
         }
 
         public static byte[] SerializeArgs(ushort msgId, Dbase args, bool sharestring = true)
@@ -325,7 +325,7 @@ namespace Mars.Core
         {
             this.LastRecvKeepAliveTick = GetTickCount();
 
-            this.SendMessage(65438, (byte[])null);
+            this.SendMessage((UInt16)ReservedMsgID.KEEP_ALIVE_RESP, (byte[])null);
             return true;
         }
 
@@ -355,7 +355,7 @@ namespace Mars.Core
                 //为发送过正向探活
                 LastSendKeepAliveTick = curtime;
                 LastRecvKeepAliveRespTick = curtime;
-                this.SendMessage(65437, (byte[])null);
+                this.SendMessage((UInt16)ReservedMsgID.KEEP_ALIVE, (byte[])null);
                 return true;
             }
 
@@ -364,7 +364,7 @@ namespace Mars.Core
                 return false;
             }
             LastSendKeepAliveTick = curtime;
-            this.SendMessage(65437, (byte[])null);
+            this.SendMessage((UInt16)ReservedMsgID.KEEP_ALIVE, (byte[])null);
             return true;
         }
 
