@@ -120,7 +120,7 @@ namespace Mars.Core
             {
                 if (allConn.Count > MAX_CONNECTION)
                 {
-                    LogMgr.Instance.Error("超过最大连接数:{0}", (object)MAX_CONNECTION);
+                    LogMgr.Instance.Error("超过最大连接数:{0}", MAX_CONNECTION);
                     return null;
                 }
 
@@ -673,7 +673,7 @@ namespace Mars.Core
         {
             PacketReader reader = new PacketReader(recvWindow.Buffer, recvWindow.PktStart, recvWindow.ReceivedLength);
             reader.Seek += 2;
-            int cookie = (int)reader.ReadInt32();
+            int cookie = reader.ReadInt32();
             byte ctrlWord = (byte)reader.ReadUint8();
             UInt16 msgID = 0;
             if (! IsResponse(ctrlWord))
@@ -894,7 +894,7 @@ namespace Mars.Core
                 else
                 {
                     var rawBuffer = CompressUtil.SharpZipDecompress(reader.GetArray(), reader.Seek, argLen);
-                    args = DeserializeArgs((UInt16)msgID, rawBuffer, 0, rawBuffer.Length);
+                    args = DeserializeArgs(msgID, rawBuffer, 0, rawBuffer.Length);
                 }
             }
 
@@ -942,7 +942,7 @@ namespace Mars.Core
             }
 
             //解序列化
-            Dbase args = DeserializeArgs((UInt16)info.msgID, ptr, 0, ptr.Length);
+            Dbase args = DeserializeArgs(info.msgID, ptr, 0, ptr.Length);
 
             if (IsResponse(info.ctrlWord))
             {
@@ -1161,7 +1161,7 @@ namespace Mars.Core
                     var cnt = toBeSendQueue.Count;
                     if (cnt == 0)
                     {
-                        if ((this.Attrib & (int)RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
+                        if ((this.Attrib & RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
                         {
                             this.LogInfo("all has been send");
                         }
@@ -1258,7 +1258,7 @@ namespace Mars.Core
 
                 if (!asyncResult)
                 {
-                    if ((this.Attrib & (int)RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
+                    if ((this.Attrib & RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
                     {
                         this.LogInfo(string.Format("SendOK"));
                     }
@@ -1266,7 +1266,7 @@ namespace Mars.Core
                 }
                 else
                 {
-                    if ((this.Attrib & (int)RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
+                    if ((this.Attrib & RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
                     {
                         this.LogInfo(string.Format("SendAsync"));
                     }
@@ -1287,7 +1287,7 @@ namespace Mars.Core
                 return;
             }
 
-            if ((this.Attrib & (int)RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
+            if ((this.Attrib & RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
             {
                 this.LogInfo("Send:");
                 this.LogInfo(BuildPacketString(bs, 0, bs.Length));
@@ -1298,7 +1298,7 @@ namespace Mars.Core
                 if (isSending)
                 {
                     toBeSendQueue.Enqueue(new ArraySegment<byte>(bs));
-                    if ((this.Attrib & (int)RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
+                    if ((this.Attrib & RpcConnection.ATTRIB_DEBUG_CLIENT) != 0)
                     {
                         this.LogInfo("Enqueue for send.");
                     }
@@ -1334,7 +1334,7 @@ namespace Mars.Core
 
             if (!IsResponse(ctrlWord))
             {
-                writer.WriteUint16((UInt32)msgID);
+                writer.WriteUint16(msgID);
             }
 
             writer.WriteInt32(times);
@@ -1401,7 +1401,7 @@ namespace Mars.Core
 
             if (!IsResponse(ctrlWord))
             {
-                writer.WriteUint16((UInt32)msgID);
+                writer.WriteUint16(msgID);
             }
 
             writer.WritePureBuffer(args, offset, count);
