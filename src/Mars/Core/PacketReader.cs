@@ -220,29 +220,29 @@ namespace Mars.Core
 		/// </summary>
 		public double ReadDouble()
 		{
-			byte[] bt32 = new byte[8]{ 0, 0, 0, 0, 0, 0, 0, 0};
+			byte[] bt64 = new byte[8]{ 0, 0, 0, 0, 0, 0, 0, 0};
 			if( BitConverter.IsLittleEndian ){
-				bt32[7] = ( byte )this.ReadInt8();
-				bt32[6] = ( byte )this.ReadInt8();
-				bt32[5] = ( byte )this.ReadInt8();
-				bt32[4] = ( byte )this.ReadInt8();
-				bt32[3] = ( byte )this.ReadInt8();
-				bt32[2] = ( byte )this.ReadInt8();
-				bt32[1] = ( byte )this.ReadInt8();
-				bt32[0] = ( byte )this.ReadInt8();
+				bt64[7] = ( byte )this.ReadInt8();
+				bt64[6] = ( byte )this.ReadInt8();
+				bt64[5] = ( byte )this.ReadInt8();
+				bt64[4] = ( byte )this.ReadInt8();
+				bt64[3] = ( byte )this.ReadInt8();
+				bt64[2] = ( byte )this.ReadInt8();
+				bt64[1] = ( byte )this.ReadInt8();
+				bt64[0] = ( byte )this.ReadInt8();
 			}
 			else{
-				bt32[0] = ( byte )this.ReadInt8();
-				bt32[1] = ( byte )this.ReadInt8();
-				bt32[2] = ( byte )this.ReadInt8();
-				bt32[3] = ( byte )this.ReadInt8();
-				bt32[4] = ( byte )this.ReadInt8();
-				bt32[5] = ( byte )this.ReadInt8();
-				bt32[6] = ( byte )this.ReadInt8();
-				bt32[7] = ( byte )this.ReadInt8();
+				bt64[0] = ( byte )this.ReadInt8();
+				bt64[1] = ( byte )this.ReadInt8();
+				bt64[2] = ( byte )this.ReadInt8();
+				bt64[3] = ( byte )this.ReadInt8();
+				bt64[4] = ( byte )this.ReadInt8();
+				bt64[5] = ( byte )this.ReadInt8();
+				bt64[6] = ( byte )this.ReadInt8();
+				bt64[7] = ( byte )this.ReadInt8();
 			}
 
-		    return BitConverter.ToDouble(bt32, 0);
+		    return BitConverter.ToDouble(bt64, 0);
 		}
 		
 		/// <summary>
