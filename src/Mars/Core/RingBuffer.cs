@@ -100,8 +100,8 @@ namespace Mars.Core
                 return;
             }
 
-            var capo = data.Length;
-            var cap = capo;
+            var oldCap = data.Length;
+            var cap = oldCap;
             while (true)
             {
                 cap *= 2;
@@ -112,13 +112,13 @@ namespace Mars.Core
             }
 
             byte[] buf = new byte[cap];
-            if (rindex + available < capo)
+            if (rindex + available < oldCap)
             {
                 Array.Copy(data, rindex, buf, 0, available);
             }
             else
             {
-                int firstCount = capo - rindex;
+                int firstCount = oldCap - rindex;
                 int lastCount = available - firstCount;
                 Array.Copy(data, rindex, buf, 0, firstCount);
                 Array.Copy(data, 0, buf, firstCount, lastCount);
