@@ -70,22 +70,22 @@ namespace Mars.Core
                     return 0;
                 }
 
-                var tmp = a.nextTime - b.nextTime;
-                if (tmp != 0)
+                var diff = a.nextTime - b.nextTime;
+                if (diff != 0)
                 {
-                    return tmp > 0 ? 1 : -1;
+                    return diff > 0 ? 1 : -1;
                 }
 
-                tmp = a.crTime - b.crTime;
-                if (tmp != 0)
+                diff = a.crTime - b.crTime;
+                if (diff != 0)
                 {
-                    return tmp > 0 ? 1 : -1;
+                    return diff > 0 ? 1 : -1;
                 }
 
-                tmp = a.timerId - b.timerId;
-                if (tmp != 0)
+                diff = a.timerId - b.timerId;
+                if (diff != 0)
                 {
-                    return tmp > 0 ? 1 : -1;
+                    return diff > 0 ? 1 : -1;
                 }
 
                 return 0;
