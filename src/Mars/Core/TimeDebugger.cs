@@ -70,28 +70,28 @@ namespace Mars.Core
             {
                 return;
             }
-            var tmp = (TickMgr.Now - start);
+            var elapsed = (TickMgr.Now - start);
             start = -1;
 
-            if (tmp < 0)
+            if (elapsed < 0)
             {
                 return;
             }
 
-            if (statInfo.max < tmp)
+            if (statInfo.max < elapsed)
             {
-                statInfo.max = tmp;
+                statInfo.max = elapsed;
             }
 
-            statInfo.total += tmp;
+            statInfo.total += elapsed;
 
             statInfo.times += 1;
 
             string fullMethodName = method.DeclaringType.Name + "." + method.Name;
 
-            if (tmp >= threshold)
+            if (elapsed >= threshold)
             {
-                LogMgr.Instance.Warning("[TimeDebugger:{0}]The Execution time is too long(methodName:{1}, spend:{2}).", name, fullMethodName, tmp);
+                LogMgr.Instance.Warning("[TimeDebugger:{0}]The Execution time is too long(methodName:{1}, spend:{2}).", name, fullMethodName, elapsed);
             }
 
             if (!isDetailEnable)
@@ -110,12 +110,12 @@ namespace Mars.Core
 
             info.times += 1;
 
-            if (info.max < tmp)
+            if (info.max < elapsed)
             {
-                info.max = tmp;
+                info.max = elapsed;
             }
 
-            info.total += tmp;
+            info.total += elapsed;
         }
 
         public string GetSimpleDesc()
