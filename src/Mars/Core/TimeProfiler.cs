@@ -36,7 +36,7 @@ namespace Mars.Core
     /// </summary>
     public static class TimeProfiler
     {
-        static Dictionary<string, ProfileData> tMap = new Dictionary<string, ProfileData>();
+        static Dictionary<string, ProfileData> profileMap = new Dictionary<string, ProfileData>();
 
         static bool actFlag = false;//是否已经启动分析
         /// <summary>
@@ -53,8 +53,7 @@ namespace Mars.Core
         /// <returns></returns>
         public static bool IsActive()
         {
-            bool b = true;
-            return actFlag == b;
+            return actFlag;
         }
         /// <summary>
         /// 开始计时
@@ -68,10 +67,10 @@ namespace Mars.Core
             }
 
             ProfileData d = null;
-            if (!tMap.TryGetValue(name, out d))
+            if (!profileMap.TryGetValue(name, out d))
             {
                 d = new ProfileData();
-                tMap.Add(name, d);
+                profileMap.Add(name, d);
             }
 
             //计时器启动
@@ -89,7 +88,7 @@ namespace Mars.Core
             }
 
             ProfileData d = null;
-            if (!tMap.TryGetValue(name, out d))
+            if (!profileMap.TryGetValue(name, out d))
             {
                 return;
             }
@@ -104,13 +103,13 @@ namespace Mars.Core
             {
                 d.worstTime = time;
             }
-            tMap[name] = d;
+            profileMap[name] = d;
         }
 
         public static String LogProfileResult(String fileName)
         {
             String value = "time profile\n";
-            foreach (KeyValuePair<string, ProfileData> pair in tMap)
+            foreach (KeyValuePair<string, ProfileData> pair in profileMap)
             {
                 value = value + "name: " + pair.Key + ", count: " + pair.Value.count + ", time: " + pair.Value.time + ", worstTime: " + pair.Value.worstTime + "\n";
 
@@ -118,7 +117,7 @@ namespace Mars.Core
             actFlag = false;
             System.IO.File.WriteAllText(fileName, value);
             LogMgr.Instance.Debug("finish profile!");
-            tMap.Clear();
+            profileMap.Clear();
             return value;
         }
 
@@ -126,14 +125,14 @@ namespace Mars.Core
         public static String LogToConsole()
         {
             String value = "time profile\n";
-            foreach (KeyValuePair<string, ProfileData> pair in tMap)
+            foreach (KeyValuePair<string, ProfileData> pair in profileMap)
             {
                 value = value + "name: " + pair.Key + ", count: " + pair.Value.count + ", time: " + pair.Value.time + ", worstTime: " + pair.Value.worstTime + "\n";
 
             }
             actFlag = false;
             Console.WriteLine(value);
-            tMap.Clear();
+            profileMap.Clear();
             return value;
         }
 
