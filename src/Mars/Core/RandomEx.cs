@@ -110,7 +110,7 @@ public class RandomEx
 		}
 
 
-		return s + Next(e - s); ;
+		return s + Next(e - s);
 	}
 
 	
@@ -136,9 +136,9 @@ public class RandomEx
 		if(arr == null || arr.Length <= 0) return -1;
 		if(totalWeight <= 0){
 			totalWeight = 0;
-			foreach(int i in arr){
-				if(i <= 0) continue;
-				totalWeight += i;
+			foreach(int weight in arr){
+				if(weight <= 0) continue;
+				totalWeight += weight;
 			}
 			if(totalWeight <= 0) return -1;
 		}
@@ -147,9 +147,9 @@ public class RandomEx
 
 		int w = 0;
 		for(int i = 0; i < arr.Length; ++i){
-			int total = arr[i];
-			if(total <= 0) continue;
-			w += total;
+			int weight = arr[i];
+			if(weight <= 0) continue;
+			w += weight;
 			if(r < w){
 				return i;
 			}
@@ -165,9 +165,9 @@ public class RandomEx
 		double sum = totalWeight;
 		if(sum <= 0){
 			sum = 0;
-			foreach(double i in arr){
-				if(i <= 0) continue;
-				sum += i;
+			foreach(double weight in arr){
+				if(weight <= 0) continue;
+				sum += weight;
 			}
 			if(sum <= 0) return -1;
 		}
@@ -176,9 +176,9 @@ public class RandomEx
 
 		double w = 0;
 		for(int i = 0; i < arr.Length; ++i){
-			double total = arr[i];
-			if(total <= 0) continue;
-			w += total;
+			double weight = arr[i];
+			if(weight <= 0) continue;
+			w += weight;
 			if(r < w){
 				return i;
 			}
