@@ -9,20 +9,20 @@ namespace Mars.Core
         const string X32 = "23456789ABCDEFGHJKLMNPQRSTUVWXYZ";
         public static int ChangeDec(byte ch)
         {
-            int temp = 0;
+            int digit = 0;
             if (ch >= 65 && ch <= 90)
             {
-                temp = ch - 65 + 10;
+                digit = ch - 65 + 10;
             }
             else if (ch >= 97 && ch <= 122)
             {
-                temp = ch - 97 + 10;
+                digit = ch - 97 + 10;
             }
             else
             {
-                temp = ch - 48;
+                digit = ch - 48;
             }
-            return temp;
+            return digit;
         }
         public static string ConvertTo36(long val)
         {
@@ -47,21 +47,21 @@ namespace Mars.Core
             for (int i = 0; i < len; i++)
             {
                 char ch = ThirtySixStr[i];
-                int temp;
+                int digit;
 
                 if (ch >= 'A' && ch <= 'Z')
                 {
-                    temp = ch - 65 + 10;
+                    digit = ch - 65 + 10;
                 }
                 else if (ch >= '0' && ch <= '9')
                 {
-                    temp = ch - 48;
+                    digit = ch - 48;
                 }
                 else
                 {
                     throw new Exception(string.Format("存在不合法字符:{0}", ch));
                 }
-                val = (val * 36) + temp;
+                val = (val * 36) + digit;
             }
 
             return val;
@@ -117,16 +117,16 @@ namespace Mars.Core
 		{'Y' , 30 },
 		{'Z' , 31 },
         };
-        public static long Convert32To10(string ThirtySixStr)
+        public static long Convert32To10(string ThirtyTwoStr)
         {
             long val = 0;
-            int len = ThirtySixStr.Length;
+            int len = ThirtyTwoStr.Length;
             for (int i = 0; i < len; i++)
             {
-                char ch = ThirtySixStr[i];
+                char ch = ThirtyTwoStr[i];
                 
-                int temp = dict[ch];
-                val = (val * 32) + temp;
+                int digit = dict[ch];
+                val = (val * 32) + digit;
             }
 
             return val;
