@@ -237,17 +237,17 @@ namespace Mars.Core
 					continue;
 				}
 
-				List<string> files = pk.GetDirs(path, option);
-				if (null == files) {
+				List<string> dirs = pk.GetDirs(path, option);
+				if (null == dirs) {
 					continue;
 				}
 
 				if (null == result) {
-					result = files;
+					result = dirs;
 				} else {
-					for (int t = 0; t < files.Count; ++t) {
-						if (!result.Contains(files[t])) {
-							result.Add(files[t]);
+					for (int t = 0; t < dirs.Count; ++t) {
+						if (!result.Contains(dirs[t])) {
+							result.Add(dirs[t]);
 						}
 					}
 				}
@@ -265,17 +265,17 @@ namespace Mars.Core
 					continue;
 				}
 
-				List<string> files = pk.GetDirs(path, pattern, option);
-				if (null == files) {
+				List<string> dirs = pk.GetDirs(path, pattern, option);
+				if (null == dirs) {
 					continue;
 				}
 
 				if (null == result) {
-					result = files;
+					result = dirs;
 				} else {
-					for (int t = 0; t < files.Count; ++t) {
-						if (!result.Contains(files[t])) {
-							result.Add(files[t]);
+					for (int t = 0; t < dirs.Count; ++t) {
+						if (!result.Contains(dirs[t])) {
+							result.Add(dirs[t]);
 						}
 					}
 				}
