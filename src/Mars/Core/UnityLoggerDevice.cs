@@ -19,14 +19,14 @@ namespace Mars.Core
 
         private void _LogException(Exception e)
         {
-            IDictionary col = e.Data;
+            IDictionary data = e.Data;
             string thisInfo = null;
             string stackTrace = null;
             string localInfo = null;
 
-            if (col != null && col.Contains("ThisInfo")) thisInfo = (string)col["ThisInfo"];
-            if (col != null && col.Contains("StackTrace")) stackTrace = (string)col["StackTrace"];
-            if (col != null && col.Contains("LocalInfo")) localInfo = (string)col["LocalInfo"];
+            if (data != null && data.Contains("ThisInfo")) thisInfo = (string)data["ThisInfo"];
+            if (data != null && data.Contains("StackTrace")) stackTrace = (string)data["StackTrace"];
+            if (data != null && data.Contains("LocalInfo")) localInfo = (string)data["LocalInfo"];
 
             if (stackTrace != null)
             {
