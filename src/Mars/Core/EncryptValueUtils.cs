@@ -92,19 +92,19 @@ namespace Mars.Core
 
         public static float DecryptFloat(int encryptValue, int checkValue)
         {
-            float v1 = BitConverter.ToSingle(BitConverter.GetBytes(encryptValue ^ valueSeed), 0);
-            float v2 = BitConverter.ToSingle(BitConverter.GetBytes(checkValue ^ checkValueSeed), 0);
+            float value = BitConverter.ToSingle(BitConverter.GetBytes(encryptValue ^ valueSeed), 0);
+            float check = BitConverter.ToSingle(BitConverter.GetBytes(checkValue ^ checkValueSeed), 0);
             
-            if (v1 != v2)
+            if (value != check)
             {
                 // 如果各自都是 NaN，那么就略过此次判断
-                if (!(Single.IsNaN(v1) && Single.IsNaN(v2)))
+                if (!(Single.IsNaN(value) && Single.IsNaN(check)))
                 {
                     ThrowException();
                 }
                 
             }
-            return v1;
+            return value;
         }
     }
 }
