@@ -280,9 +280,9 @@ public class FastJson {
         }
 
         // array type
-        JSONType JSONType = JSONType.eJT_UserObject;
+        JSONType elemJsonType = JSONType.eJT_UserObject;
         if (eleType == typeof(Float)) {
-            JSONType = JSONType.eJT_Single;
+            elemJsonType = JSONType.eJT_Single;
         }
         // just using basic type
         else {
@@ -290,16 +290,16 @@ public class FastJson {
             // else maps to eJT_UserObject, and each element carries its own tag. Array elements
             // are never skipped as defaults, so positions are preserved.
             TypeCode tcode = Type.GetTypeCode(eleType);
-            JSONType = GetJsonType(tcode);
+            elemJsonType = GetJsonType(tcode);
         }
 
         // write type and array len
-        JSONWriter.WriteArray(JSONType, count);
+        JSONWriter.WriteArray(elemJsonType, count);
 
         // ok, write object one by one
-        if (JSONType != JSONType.eJT_UserObject) {
+        if (elemJsonType != JSONType.eJT_UserObject) {
             for (int i = 0; i < count; i++) {
-                JSONWriter.WriteObject(JSONType, objs[i]);
+                JSONWriter.WriteObject(elemJsonType, objs[i]);
             }
         }
         // userobject? using reflection to serialize
@@ -314,21 +314,21 @@ public class FastJson {
     private static void SerializeUserObject(object jsonOb, Type type, IJsonWriter JSONWriter) {
         // GetFields returns public fields only, and static ones are skipped below, so properties
         // and private or static fields are not saved.
-        FieldInfo[] pis = type.GetFields();
+        FieldInfo[] fields = type.GetFields();
         int count = 0;
 
         List<string> keys = new List<string>();
         List<object> vals = new List<object>();
 
-        foreach (FieldInfo pi in pis) {
+        foreach (FieldInfo field in fields) {
             // NOTE: 是public并且非static的field才需要保存
-            if (pi.IsPublic == false || pi.IsStatic) {
+            if (field.IsPublic == false || field.IsStatic) {
                 continue;
             }
 
             // ok, will write string, using string as key
-            string key = pi.Name;
-            object oVal = pi.GetValue(jsonOb);
+            string key = field.Name;
+            object oVal = field.GetValue(jsonOb);
 
             // 自动忽略一些属性值
             bool defVal = IsDefaultValue(oVal);
@@ -356,9 +356,9 @@ public class FastJson {
 
     // 反序列化
     private static object DeserializeObject(IJsonReader JSONReader, Type type = null) {
-        JSONType JSONType = JSONReader.ReadType();
+        JSONType jsonType = JSONReader.ReadType();
 
-        switch (JSONType) {
+        switch (jsonType) {
             // null
             case JSONType.eJT_Null:
                 return null;
