@@ -60,7 +60,7 @@ namespace Mars
         public void WriteByte(byte value)
         {
             Write((byte)JSONType.eJT_Byte);
-            Write((value));
+            Write(value);
         }
 
         // 写入UInt16类型
@@ -141,7 +141,7 @@ namespace Mars
             {
                 // Float values are written as a raw single with no tag, whatever type is passed.
                 Float flt = (Float)value;
-                Write((System.Single)flt.flt_value);
+                Write(flt.flt_value);
                 return;
             }
 
@@ -285,21 +285,21 @@ namespace Mars
             var strBuf = strPoolStream.GetBuffer();
             // GetBuffer can return a buffer longer than the data, so the written length is taken
             // from the stream end rather than strBuf.Length.
-            var length2 = (int)strPoolStream.Seek(0L, SeekOrigin.End);
+            var poolLength = (int)strPoolStream.Seek(0L, SeekOrigin.End);
             
             strPoolStream.Close();
             
             // 创建最终的buffer
-            var buffer = new byte[4+length2+this.offset];
+            var buffer = new byte[4+poolLength+this.offset];
             
             // FourCC
             Array.Copy(FastJson.FourCC, 0, buffer, 0, 4);
             
             // 字符串共享池
-            Array.Copy(strBuf, 0, buffer, 4, length2);
+            Array.Copy(strBuf, 0, buffer, 4, poolLength);
             
             // 其他数据
-            Array.Copy(this.stream, 0, buffer, length2+4, this.offset);
+            Array.Copy(this.stream, 0, buffer, poolLength+4, this.offset);
             
             // return
             return buffer;
@@ -420,7 +420,7 @@ namespace Mars
                 }
 
                 // The index is stored as a ushort, so only positions 0 to 0xFFFF can be encoded.
-                if (pos>0xffff)
+                if (pos>ushort.MaxValue)
                 {
                     throw new System.Exception("[BinaryJsonWriter] Failed to write shared string, index must less than 0xffff(maxsimum short)");
                 }
@@ -433,7 +433,7 @@ namespace Mars
                 byte[] utf8 = System.Text.Encoding.UTF8.GetBytes(value);
                 // Inline strings are a 4-byte count of UTF-8 bytes (not characters) followed by
                 // those bytes.
-                Write(((Int32) utf8.Length));
+                Write(utf8.Length);
                 WriteBytes(utf8);
             }
         }
