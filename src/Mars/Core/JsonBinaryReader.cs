@@ -28,7 +28,7 @@ namespace Mars.Core
                 if (!tag) return null;
                 return new Dictionary<int, object>();
             }
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of dictionary is overflow");
             }
@@ -51,7 +51,7 @@ namespace Mars.Core
                 if (!tag) return null;
                 return new Dbase();
             }
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of dictionary is overflow");
             }
@@ -74,14 +74,14 @@ namespace Mars.Core
                 if (!tag) return null;
                 return new object[]{};
             }
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of array is overflow");
             }
             int type = this.reader.ReadInt8();
             switch (type)
             {
-                case 2:
+                case JsonBinary.TYPE_BOOLEAN:
                 {
                     bool[] arr = new bool[len];
                     for (int i = 0; i < len; ++i)
@@ -90,7 +90,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 5:
+                case JsonBinary.TYPE_BYTE:
                 {
                     byte[] arr = new byte[len];
                     for (int i = 0; i < len; ++i)
@@ -99,7 +99,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 3:
+                case JsonBinary.TYPE_CHAR:
                 {
                     char[] arr = new char[len];
                     for (int i = 0; i < len; ++i)
@@ -108,7 +108,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 7:
+                case JsonBinary.TYPE_UINT16:
                 {
                     ushort[] arr = new ushort[len];
                     for (int i = 0; i < len; ++i)
@@ -117,7 +117,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 9:
+                case JsonBinary.TYPE_UINT32:
                 {
                     uint[] arr = new uint[len];
                     for (int i = 0; i < len; ++i)
@@ -126,7 +126,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 11:
+                case JsonBinary.TYPE_UINT64:
                 {
                     ulong[] arr = new ulong[len];
                     for (int i = 0; i < len; ++i)
@@ -135,7 +135,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 4:
+                case JsonBinary.TYPE_SBYTE:
                 {
                     sbyte[] arr = new sbyte[len];
                     for (int i = 0; i < len; ++i)
@@ -144,7 +144,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 6:
+                case JsonBinary.TYPE_INT16:
                 {
                     short[] arr = new short[len];
                     for (int i = 0; i < len; ++i)
@@ -153,7 +153,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 8:
+                case JsonBinary.TYPE_INT32:
                 {
                     int[] arr = new int[len];
                     for (int i = 0; i < len; ++i)
@@ -162,7 +162,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 10:
+                case JsonBinary.TYPE_INT64:
                 {
                     long[] arr = new long[len];
                     for (int i = 0; i < len; ++i)
@@ -171,7 +171,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 12:
+                case JsonBinary.TYPE_FLOAT:
                 {
                     float[] arr = new float[len];
                     for (int i = 0; i < len; ++i)
@@ -180,7 +180,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 19:
+                case JsonBinary.TYPE_FIXED_FLOAT:
                 {
                     Float[] arr = new Float[len];
                     for (int i = 0; i < len; ++i)
@@ -189,7 +189,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 21:
+                case JsonBinary.TYPE_ENCRYPT_INT:
                 {
                     EncryptInt[] arr = new EncryptInt[len];
                     for (int i = 0; i < len; ++i)
@@ -198,7 +198,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 13:
+                case JsonBinary.TYPE_DOUBLE:
                 {
                     double[] arr = new double[len];
                     for (int i = 0; i < len; ++i)
@@ -207,7 +207,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 20:
+                case JsonBinary.TYPE_DECINAL:
                 {
                     decimal[] arr = new decimal[len];
                     for (int i = 0; i < len; ++i)
@@ -216,7 +216,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 1:
+                case JsonBinary.TYPE_STRING:
                 {
                     string[] arr = new string[len];
                     for (int i = 0; i < len; ++i)
@@ -225,8 +225,8 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 14:
-                case 15:
+                case JsonBinary.TYPE_DBASE:
+                case JsonBinary.TYPE_DBASE1:
                 {
                     Dbase[] arr = new Dbase[len];
                     for (int i = 0; i < len; ++i)
@@ -235,7 +235,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 16:
+                case JsonBinary.TYPE_INT_DICT:
                 {
                     Dictionary<int, object>[] arr = new Dictionary<int, object>[len];
                     for (int i = 0; i < len; ++i)
@@ -244,7 +244,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 17:
+                case JsonBinary.TYPE_ARRAY:
                 {
                     object[] arr = new object[len];
                     for (int i = 0; i < len; ++i)
@@ -253,7 +253,7 @@ namespace Mars.Core
                     }
                     return arr;
                 }
-                case 18:
+                case JsonBinary.TYPE_COMMON:
                 {
                     object[] arr = new object[len];
                     for (int i = 0; i < len; ++i)
@@ -272,46 +272,46 @@ namespace Mars.Core
             int type = this.reader.ReadInt8();
             switch (type)
             {
-                case 0:
+                case JsonBinary.TYPE_NULL:
                     return null;
-                case 2:
+                case JsonBinary.TYPE_BOOLEAN:
                     return this.reader.ReadBool();
-                case 5:
+                case JsonBinary.TYPE_BYTE:
                     return (byte)this.reader.ReadUint8();
-                case 3:
+                case JsonBinary.TYPE_CHAR:
                     return (char)this.reader.ReadUint16();
-                case 7:
+                case JsonBinary.TYPE_UINT16:
                     return (ushort)this.reader.ReadVarLenUint32();
-                case 9:
+                case JsonBinary.TYPE_UINT32:
                     return this.reader.ReadVarLenUint32();
-                case 11:
+                case JsonBinary.TYPE_UINT64:
                     return this.reader.ReadVarLenUint64();
-                case 4:
+                case JsonBinary.TYPE_SBYTE:
                     return (sbyte)this.reader.ReadInt8();
-                case 6:
+                case JsonBinary.TYPE_INT16:
                     return (short)this.reader.ReadVarLenInt32();
-                case 21:
+                case JsonBinary.TYPE_ENCRYPT_INT:
                     return (EncryptInt)this.reader.ReadVarLenInt32();
-                case 8:
+                case JsonBinary.TYPE_INT32:
                     return this.reader.ReadVarLenInt32();
-                case 10:
+                case JsonBinary.TYPE_INT64:
                     return this.reader.ReadVarLenInt64();
-                case 12:
+                case JsonBinary.TYPE_FLOAT:
                     return this.reader.ReadFloat();
-                case 19:
+                case JsonBinary.TYPE_FIXED_FLOAT:
                     return this.reader.ReadFixedFloat();
-                case 13:
+                case JsonBinary.TYPE_DOUBLE:
                     return this.reader.ReadDouble();
-                case 20:
+                case JsonBinary.TYPE_DECINAL:
                     return this.reader.ReadDecimal();
-                case 1:
+                case JsonBinary.TYPE_STRING:
                     return this.reader.ReadVarLenString();
-                case 14:
-                case 15:
+                case JsonBinary.TYPE_DBASE:
+                case JsonBinary.TYPE_DBASE1:
                     return this.ReadDbase();
-                case 16:
+                case JsonBinary.TYPE_INT_DICT:
                     return this.ReadIntDictionary();
-                case 17:
+                case JsonBinary.TYPE_ARRAY:
                     return this.ReadArray();
                 default:
                     throw new Exception(string.Format("Failed to parse type:{0}", type));
@@ -332,7 +332,7 @@ namespace Mars.Core
                 int tempSeek = this.reader.Seek;
                 this.reader.Seek += len;
                 uint count = this.reader.ReadVarLenUint32();
-                if (count >= 10000)
+                if (count >= JsonBinary.MAX_COUNT)
                 {
                     throw new Exception("The length of share string table is overflow");
                 }
