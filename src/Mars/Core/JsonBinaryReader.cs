@@ -24,8 +24,8 @@ namespace Mars.Core
             uint len = this.reader.ReadVarLenUint32();
             if (len == 0)
             {
-                bool tag = this.reader.ReadBool();
-                if (!tag) return null;
+                bool notNull = this.reader.ReadBool();
+                if (!notNull) return null;
                 return new Dictionary<int, object>();
             }
             if (len >= JsonBinary.MAX_COUNT)
@@ -47,8 +47,8 @@ namespace Mars.Core
             uint len = this.reader.ReadVarLenUint32();
             if (len == 0)
             {
-                bool tag = this.reader.ReadBool();
-                if (!tag) return null;
+                bool notNull = this.reader.ReadBool();
+                if (!notNull) return null;
                 return new Dbase();
             }
             if (len >= JsonBinary.MAX_COUNT)
@@ -70,8 +70,8 @@ namespace Mars.Core
             uint len = this.reader.ReadVarLenUint32();
             if (len == 0)
             {
-                bool tag = this.reader.ReadBool();
-                if (!tag) return null;
+                bool notNull = this.reader.ReadBool();
+                if (!notNull) return null;
                 return new object[]{};
             }
             if (len >= JsonBinary.MAX_COUNT)
@@ -329,7 +329,7 @@ namespace Mars.Core
                 {
                     throw new Exception("The offset of share string table is invalid");
                 }
-                int tempSeek = this.reader.Seek;
+                int valueSeek = this.reader.Seek;
                 this.reader.Seek += len;
                 uint count = this.reader.ReadVarLenUint32();
                 if (count >= JsonBinary.MAX_COUNT)
@@ -341,7 +341,7 @@ namespace Mars.Core
                 {
                     this.shareStringList.Add(this.reader.ReadString());
                 }
-                this.reader.Seek = tempSeek;
+                this.reader.Seek = valueSeek;
             }
         }
 
