@@ -173,7 +173,7 @@ namespace Mars.Core
             int len = db.Count;
             // A container with 10000 or more entries throws before its count is written. Bytes of
             // enclosing containers already written stay in the writer.
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of dictionary is overflow");
             }
@@ -202,7 +202,7 @@ namespace Mars.Core
                 return;
             }
             int len = db.Count;
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of dbase is overflow");
             }
@@ -232,7 +232,7 @@ namespace Mars.Core
                 return;
             }
             int len = db.Count;
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of dbase is overflow");
             }
@@ -261,7 +261,7 @@ namespace Mars.Core
             }
 
             int len = arr.Count;
-            if (len >= 10000)
+            if (len >= JsonBinary.MAX_COUNT)
             {
                 throw new Exception("The length of list is overflow");
             }
@@ -408,97 +408,97 @@ namespace Mars.Core
         {
             // Every value starts with a one-byte tag from JsonBinary.GetTypeDesc, and the payload
             // form depends on that tag.
-            int elementType = JsonBinary.GetTypeDesc(value);
-            if (elementType == -1 && value != null)
+            int typeDesc = JsonBinary.GetTypeDesc(value);
+            if (typeDesc == -1 && value != null)
             {
                 throw new Exception(string.Format("无法序列化类型:{0}", value.GetType()));
             }
 
-            switch (elementType)
+            switch (typeDesc)
             {
                 case JsonBinary.TypeDesc_None:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     break;
                 case JsonBinary.TypeDesc_Bool:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteBool((bool)value);
                     break;
                 case JsonBinary.TypeDesc_UInt8:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteUint8((byte)value);
                     break;
                 case JsonBinary.TypeDesc_Char:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteUint16((char)value);
                     break;
                 case JsonBinary.TypeDesc_UInt16:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     // Unlike in lists, integers wider than a byte are varint-coded here.
                     writer.WriteVarLenUint32((ushort)value);
                     break;
                 case JsonBinary.TypeDesc_UInt32:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenUint32((uint)value);
                     break;
                 case JsonBinary.TypeDesc_UInt64:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenUint64((ulong)value);
                     break;
                 case JsonBinary.TypeDesc_Int8:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteInt8((sbyte)value);
                     break;
                 case JsonBinary.TypeDesc_Int16:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenInt32((short)value);
                     break;
                 case JsonBinary.TypeDesc_Int32:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenInt32((int)value);
                     break;
                 case JsonBinary.TypeDesc_EncryptInt:
                     // Tagged Int32, as in lists, so the value reads back as a plain int.
-                    writer.WriteInt8((int)JsonBinary.TypeDesc_Int32);
+                    writer.WriteInt8(JsonBinary.TypeDesc_Int32);
                     writer.WriteVarLenInt32((int)(EncryptInt)value);
                     break;
                 case JsonBinary.TypeDesc_Int64:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenInt64((long)value);
                     break;
                 case JsonBinary.TypeDesc_Float:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteFloat((float)value);
                     break;
                 case JsonBinary.TypeDesc_FixedFloat:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteFixedFloat((Float)value);
                     break;
                 case JsonBinary.TypeDesc_Double:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteDouble((double)value);
                     break;
                 case JsonBinary.TypeDesc_Decimal:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteDecimal((decimal)value);
                     break;
                 case JsonBinary.TypeDesc_String:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     writer.WriteVarLenString((string)value);
                     break;
                 case JsonBinary.TypeDesc_Dbase:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     WriteDbase((Dbase)value);
                     break;
                 case JsonBinary.TypeDesc_NormalDbase:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     WriteDbase((Dictionary<string, object>)value);
                     break;
                 case JsonBinary.TypeDesc_IntDictionary:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     WriteIntDictionary((Dictionary<int, object>)value);
                     break;
                 case JsonBinary.TypeDesc_Array:
-                    writer.WriteInt8(elementType);
+                    writer.WriteInt8(typeDesc);
                     WriteArray((IList)value);
                     break;
                 default:
