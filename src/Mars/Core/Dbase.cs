@@ -23,10 +23,10 @@ public class Dbase : IDictionary<string, object>, System.Collections.IDictionary
 	{
 		data = new Dictionary<string, object>(capacity);
 	}
-	public Dbase(Dictionary<string, object> hashset)
-        : this(hashset.Count)
+	public Dbase(Dictionary<string, object> dict)
+        : this(dict.Count)
 	{
-		foreach (var kv in hashset)
+		foreach (var kv in dict)
 		{
 			Set(kv.Key, kv.Value);
 		}
