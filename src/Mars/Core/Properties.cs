@@ -162,13 +162,13 @@ namespace Mars.Core
         {
             //格式-Dxxxx=yyyy=zzzz
             string prop = arg.Substring(2); //去除-D
-            var ss = prop.Split(DEFAULT_PROP_SEP, 2, StringSplitOptions.RemoveEmptyEntries);
-            if (ss == null || ss.Length != 2)
+            var parts = prop.Split(DEFAULT_PROP_SEP, 2, StringSplitOptions.RemoveEmptyEntries);
+            if (parts == null || parts.Length != 2)
             {
                 throw new FormatException(string.Format("{0}格式错误，-D必须是key=value的格式", arg));
             }
-            var key = ss[0];
-            var value = ss[1];
+            var key = parts[0];
+            var value = parts[1];
             PutProperty(key, value);
         }
         #endregion Get & Set
@@ -278,10 +278,10 @@ namespace Mars.Core
         {
             lock (Props)
             {
-                string oldValue = null;
-                if (Props.TryGetValue(key, out oldValue))
+                string value = null;
+                if (Props.TryGetValue(key, out value))
                 {
-                    return oldValue;
+                    return value;
                 }
                 return null;
             }
