@@ -53,7 +53,7 @@ namespace Mars.Core
         public static Type[] GetNameSpaceTypes(string spaceName)
         {
             Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            List<Type> typeStrs = new List<Type>();
+            List<Type> found = new List<Type>();
 
             for (int i = 0; i < assemblies.Length; i++)
             {
@@ -69,12 +69,12 @@ namespace Mars.Core
                     // passing null returns the types in the global namespace.
                     if (type.Namespace == spaceName)
                     {
-                        typeStrs.Add(type);
+                        found.Add(type);
                     }
                 }
             }
 
-            return typeStrs.ToArray();
+            return found.ToArray();
         }
     }
 }
