@@ -45,13 +45,13 @@ public class Platform
         var unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
         if (unityPlayerClass == null) return false;
         //获取activity
-        var asject = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
-        if (asject == null) return false;
+        var activity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+        if (activity == null) return false;
         //获取SystemInfo类
         var jc = new AndroidJavaClass("com.dorlero.util.SystemInfo");
         if (jc == null) return false;
         //调用函数，需要activity
-        int flag = jc.CallStatic<int>("Restart", asject);
-        return flag <= 0;
+        int result = jc.CallStatic<int>("Restart", activity);
+        return result <= 0;
     }
 }
