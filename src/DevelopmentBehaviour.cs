@@ -24,10 +24,10 @@ public class DevelopmentBehaviour : MonoBehaviour
                 return instance;
             }
 
-            GameObject obj = new GameObject("Development");
-            GameObject.DontDestroyOnLoad(obj);
+            GameObject go = new GameObject("Development");
+            GameObject.DontDestroyOnLoad(go);
 
-            instance = obj.AddComponent<DevelopmentBehaviour>();
+            instance = go.AddComponent<DevelopmentBehaviour>();
 
             return instance;
         }
@@ -44,8 +44,8 @@ public class DevelopmentBehaviour : MonoBehaviour
     public void ShowFps()
     {
         // Adds HUDFPS only when it is absent, so repeated calls keep a single overlay.
-        HUDFPS tUFPS = gameObject.GetComponent<HUDFPS>();
-        if (tUFPS)
+        HUDFPS hudFps = gameObject.GetComponent<HUDFPS>();
+        if (hudFps)
         {
             return;
         }
@@ -55,14 +55,14 @@ public class DevelopmentBehaviour : MonoBehaviour
 
     public void HideFps()
     {
-        HUDFPS tUFPS = gameObject.GetComponent<HUDFPS>();
-        if (!tUFPS)
+        HUDFPS hudFps = gameObject.GetComponent<HUDFPS>();
+        if (!hudFps)
         {
             return;
         }
 
         // Destroy takes effect at the end of the frame, so a ShowFps call in the same frame still
         // finds this component and adds nothing.
-        Destroy(tUFPS);
+        Destroy(hudFps);
     }
 }
