@@ -17,7 +17,7 @@ public class VolumeFade : MonoBehaviour {
     /// <summary>
     /// 当前的音量大小
     /// </summary>
-    private float currentVoluem = 1;
+    private float currentVolume = 1;
     /// <summary>
     /// 淡入淡出过程速度
     /// </summary>
@@ -59,7 +59,7 @@ public class VolumeFade : MonoBehaviour {
         this.targetVolume = targetVolume;
         // Fades from the source's actual volume, so a new call during a fade continues from where
         // it is and replaces the earlier callback.
-        currentVoluem = audioSource.volume;
+        currentVolume = audioSource.volume;
         progress = 0;
         fadeSpeed = 1 / time;
     }
@@ -74,8 +74,8 @@ public class VolumeFade : MonoBehaviour {
             // For a time of 2 at 60 fps, progress rises about 0.0083 per frame; Lerp clamps
             // anything past 1.
             progress += Time.deltaTime * fadeSpeed;
-            float volu = Mathf.Lerp(currentVoluem, targetVolume, progress);
-            audioSource.volume = volu;
+            float volume = Mathf.Lerp(currentVolume, targetVolume, progress);
+            audioSource.volume = volume;
             //音频淡入淡出表现过程结束后，执行回调
             if (progress >= 1)
             {
