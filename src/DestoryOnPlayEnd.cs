@@ -14,8 +14,8 @@ public class DestoryOnPlayEnd : MonoBehaviour {
         // Particles take precedence: the object is destroyed once all of them have stopped,
         // otherwise once the current state on layer 0 completes a pass (at once without an Animator).
         if (allPart.Length > 0) {
-            foreach (var v in allPart)
-                if (!v.isStopped)
+            foreach (var part in allPart)
+                if (!part.isStopped)
                     return;
             Destroy(gameObject);
         } else if (animator == null || animator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1.0f) {
