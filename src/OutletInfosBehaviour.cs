@@ -61,42 +61,42 @@ public class OutletInfosBehaviour : UnityBehaviour {
 
 			// GameObject entries are resolved to the component named by ComponentType. Any other
 			// object is stored as it is.
-			var gm = item.Object as GameObject;
+			var go = item.Object as GameObject;
 
-			if (gm != null) {
+			if (go != null) {
 				switch (item.ComponentType) {
 				case "UnityEngine.RectTransform":
 					// The cast gives null when the transform is not a RectTransform.
-					outletInfoDict.Add (item.Name, gm.transform as RectTransform);
+					outletInfoDict.Add (item.Name, go.transform as RectTransform);
 					break;
 				case "UnityEngine.Transform":
-					outletInfoDict.Add (item.Name, gm.transform);
+					outletInfoDict.Add (item.Name, go.transform);
 					break;
 				case "UnityEngine.Video.VideoPlayer":
-					outletInfoDict.Add (item.Name, gm.GetComponent<VideoPlayer>());
+					outletInfoDict.Add (item.Name, go.GetComponent<VideoPlayer>());
 					break;
 				case "UnityEngine.Camera":
-					outletInfoDict.Add (item.Name, gm.GetComponent<Camera>());
+					outletInfoDict.Add (item.Name, go.GetComponent<Camera>());
 					break;
 				case "UnityEngine.BoxCollider2D":
-					outletInfoDict.Add (item.Name, gm.GetComponent<BoxCollider2D>());
+					outletInfoDict.Add (item.Name, go.GetComponent<BoxCollider2D>());
 					break;
 				case "UnityEngine.UI.RawImage":
-					outletInfoDict.Add (item.Name, gm.GetComponent<UnityEngine.UI.RawImage>());
+					outletInfoDict.Add (item.Name, go.GetComponent<UnityEngine.UI.RawImage>());
 					break;
 				case "UnityEngine.UI.Image":
-					outletInfoDict.Add (item.Name, gm.GetComponent<UnityEngine.UI.Image>());
+					outletInfoDict.Add (item.Name, go.GetComponent<UnityEngine.UI.Image>());
 					break;
 				case "UnityEngine.Animator":
-					outletInfoDict.Add (item.Name, gm.GetComponent<Animator>());
+					outletInfoDict.Add (item.Name, go.GetComponent<Animator>());
 					break;
 				case "UnityEngine.SpriteRenderer":
-					outletInfoDict.Add (item.Name, gm.GetComponent<SpriteRenderer>());
+					outletInfoDict.Add (item.Name, go.GetComponent<SpriteRenderer>());
 					break;
 				default:
 					// Looks the component up by its type name string. The stored value is null
 					// when it is missing.
-					outletInfoDict.Add (item.Name, gm.GetComponent(item.ComponentType));
+					outletInfoDict.Add (item.Name, go.GetComponent(item.ComponentType));
 					break;
 				}
 			} else {
