@@ -16,10 +16,6 @@ public class OutletInfosBehaviour : UnityBehaviour {
 	}
 
 
-	/// <summary>
-	/// Name lookup for objects bound in the inspector.
-	/// </summary>
-	static Dictionary<string, int> cpl;
 	public List<OutletInfo> OutletInfos = new List<OutletInfo>();
 
 	private Dictionary<string, UnityEngine.Object> outletInfoDict = new Dictionary<string, UnityEngine.Object>();
