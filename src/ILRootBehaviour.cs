@@ -138,18 +138,18 @@ public class ILRootBehaviour : UnityBehaviour
         appdomain.DelegateManager.RegisterDelegateConvertor<UnityEngine.Video.VideoPlayer.FrameReadyEventHandler>((act) =>
         {
 
-            return new UnityEngine.Video.VideoPlayer.FrameReadyEventHandler((source, seconds) =>
+            return new UnityEngine.Video.VideoPlayer.FrameReadyEventHandler((source, frameIdx) =>
             {
-                ((Action<UnityEngine.Video.VideoPlayer, long>)act)(source, seconds);
+                ((Action<UnityEngine.Video.VideoPlayer, long>)act)(source, frameIdx);
             });
         });
         appdomain.DelegateManager.RegisterMethodDelegate<UnityEngine.Video.VideoPlayer, string>();
         appdomain.DelegateManager.RegisterDelegateConvertor<UnityEngine.Video.VideoPlayer.ErrorEventHandler>((act) =>
         {
 
-            return new UnityEngine.Video.VideoPlayer.ErrorEventHandler((source, seconds) =>
+            return new UnityEngine.Video.VideoPlayer.ErrorEventHandler((source, message) =>
             {
-                ((Action<UnityEngine.Video.VideoPlayer, string>)act)(source, seconds);
+                ((Action<UnityEngine.Video.VideoPlayer, string>)act)(source, message);
             });
         });
 
