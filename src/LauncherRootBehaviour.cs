@@ -7,7 +7,7 @@ public class LauncherRootBehaviour : ILRootBehaviour
     {
         GameObject prefab = ResourceEx.LoadMainAsset<GameObject>("LauncherDlg");
 
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
 		go.name = "LauncherDlg";
         Transform parent = GameObject.Find("Canvas").transform;
 		go.transform.SetParent(parent, false);
