@@ -23,12 +23,12 @@ public class UIPages : MonoBehaviour
 		if(pages == null)
 			return;
 
-		foreach(UIPage uIPage in pages)
+		foreach(UIPage p in pages)
 		{
-			if(uIPage == page)
-				uIPage.SetIsOn(true);
+			if(p == page)
+				p.SetIsOn(true);
 			else
-				uIPage.SetIsOn(false);
+				p.SetIsOn(false);
 		}
 	}
 	#endregion
