@@ -150,7 +150,7 @@ public class AmountRegulator : MonoBehaviour
         }
 
         //直接更改数量的监听
-        amountText.onEndEdit.AddListener((eventData) =>
+        amountText.onEndEdit.AddListener((text) =>
         {
             int val;
             // Typed text outside MinValue..MaxValue, or text that is not a number, is not clamped;
