@@ -147,11 +147,11 @@ public class ProgressBar : MonoBehaviour
 		long passed = now - curStart;
 
 		// 查询剩余时间
-		var pass = Duration - passed;
-		var percent = 1f * pass / Duration;
+		var remaining = Duration - passed;
+		var percent = 1f * remaining / Duration;
 		// The remaining time is shown rounded up by one, so it reads 1 rather than 0 in the final
 		// second. For example, 1500 remaining shows 2.
-		_SetProgress (percent, UCSUtil.GetFormatTime ((int)(pass/1000) + 1));
+		_SetProgress (percent, UCSUtil.GetFormatTime ((int)(remaining/1000) + 1));
 
 		int secNow = GetSecond (now);
 		int secStart = GetSecond (curStart);
