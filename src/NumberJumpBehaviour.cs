@@ -39,12 +39,12 @@ public class NumberJumpBehaviour : MonoBehaviour
 		return number%10;
 	}
 	
-	int SetNumber(int x = -1){
+	int SetNumber(int digit = -1){
 		
-		if(x != -1){
-			x %= 10;
-			text.text = chineseDesc[x];
-			return x;
+		if(digit != -1){
+			digit %= 10;
+			text.text = chineseDesc[digit];
+			return digit;
 		}
 		
 		var number = (int)(pastTime / gap);
@@ -71,7 +71,7 @@ public class NumberJumpBehaviour : MonoBehaviour
 	/// <summary>
 	/// 返回跳动暂停前的数，-1表示没有跳
 	/// </summary>
-	public int StopJump(int x){
+	public int StopJump(int digit){
 		
 		if(!isStart) return -1;
 		
@@ -79,7 +79,7 @@ public class NumberJumpBehaviour : MonoBehaviour
 		
 		// 跳动期间的数
 		var num = GetNumber();
-		SetNumber(x);
+		SetNumber(digit);
 		// 返回跳动期间的数
 		return num;
 	}
